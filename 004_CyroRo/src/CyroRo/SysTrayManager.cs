@@ -1,0 +1,168 @@
+using System;
+using System.Windows.Forms;
+using CyroRo.App;
+using Soldetix.Raldalor;
+
+namespace CyroRo
+{
+  /// <summary>SysTrayManager.</summary>
+	public class SysTrayManager : RaldalorQuasiDisposable
+  {
+    private MapleMdiForm controlledForm;
+    private MapleNotify notificationArea;
+    private App.Settings.PolicySysTray sysTrayConfig;
+    private FormWindowState lastFormState;
+
+    public SysTrayManager()
+		{}
+
+    /// <summary>
+    /// controlledForm and notificationArea must not be null; sts may be any policy value and is
+    /// replaced when the setting changes.
+    /// </summary>
+    public void Initialize(MapleMdiForm controlledForm, MapleNotify notificationArea, App.Settings.PolicySysTray sts)
+    {
+      if ( controlledForm == null ) {
+        throw RaldalorAssert.ParameterIsNull("SysTrayManager.Initialize", "controlledForm");
+      }
+      if ( notificationArea == null ) {
+        throw RaldalorAssert.ParameterIsNull("SysTrayManager.Initialize", "notificationArea");
+      }
+
+      this.controlledForm = controlledForm;
+      this.notificationArea = notificationArea;
+      this.sysTrayConfig = sts;
+
+      // Saved geometry is applied before Reconfigure so the window opens there, and lastFormState
+      // seeds the state restored on open.
+      if ( CoreCtx.Settings.WinCfgMain.ValidCore ) {
+        controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
+        controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
+        controlledForm.StartPosition = FormStartPosition.Manual;
+        lastFormState = CoreCtx.Settings.WinCfgMain.State;
+      }
+
+      controlledForm.Resize += new EventHandler(controlledForm_Resize);
+      notificationArea.OpenWindow += new EventHandler(notificationArea_OpenWindow);
+      notificationArea.QuitApplication += new EventHandler(notificationArea_QuitApplication);
+
+      // This subscription is removed in DisposeManaged; the form and tray handlers are never
+      // detached.
+      App.EventProvider.Settings.SysTrayPolicy += new Action(SettingsStat_SysTraySupportChanged);
+
+      Reconfigure(true);
+      // Reconfigure may change WindowState, so the saved state or geometry is applied again
+      // afterwards.
+      if ( CoreCtx.Settings.WinCfgMain.ValidCore ) {
+        if ( CoreCtx.Settings.WinCfgMain.State != FormWindowState.Normal ) {
+          controlledForm.WindowState = CoreCtx.Settings.WinCfgMain.State;
+        } else {
+          controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
+          controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
+        }
+      }
+    }
+
+    protected override void DisposeManaged()
+    {
+      App.EventProvider.Settings.SysTrayPolicy -= new Action(SettingsStat_SysTraySupportChanged);
+      base.DisposeManaged();
+    }
+
+    /// <summary>
+    /// Guards against re-entry: ShowInTaskbarEx can raise Resize, whose handler calls Reconfigure
+    /// again.
+    /// </summary>
+    private bool fInReconfigure = false;
+    private void Reconfigure(bool windowOpen)
+    {
+      if ( fInReconfigure == false ) {           // never make parallel call
+        ReconfigureMainWindow(windowOpen);
+        // Tray icon visibility depends on the state left by ReconfigureMainWindow, so the order of
+        // these two calls matters.
+        ReconfigureSysTray(controlledForm.WindowState != FormWindowState.Minimized);
+      }
+    }
+
+    private void ReconfigureMainWindow(bool windowOpen)
+    {
+      bool yesTaskbar, yesAltTab;
+      FormWindowState currentState;
+      if ( windowOpen ) {
+        yesTaskbar = (sysTrayConfig != App.Settings.PolicySysTray.OnlyOnMinimized);
+        yesAltTab = true;
+        // Opening from minimized restores Normal, otherwise the last non-minimized state such as
+        // Maximized.
+        currentState = (lastFormState == FormWindowState.Minimized) ? FormWindowState.Normal : lastFormState;
+      } else {
+        // When minimized, the window stays in the taskbar and Alt+Tab only for Never and Always.
+        yesTaskbar = ( sysTrayConfig == App.Settings.PolicySysTray.Never ||
+                       sysTrayConfig == App.Settings.PolicySysTray.Always );
+        yesAltTab = ( sysTrayConfig == App.Settings.PolicySysTray.Never ||
+                      sysTrayConfig == App.Settings.PolicySysTray.Always );
+        currentState = controlledForm.WindowState;
+      }
+
+      try {
+        fInReconfigure = true;
+        this.controlledForm.ShowInTaskbarEx(yesTaskbar, yesAltTab);
+      } finally {
+        fInReconfigure = false;
+      }
+      // WindowState is assigned only when it differs, to avoid a needless Resize.
+      if ( controlledForm.WindowState != currentState ) {
+        controlledForm.WindowState = currentState;
+      }
+    }
+
+    private void ReconfigureSysTray(bool windowOpen)
+    {
+      // Shown for Dynamic, OnlyOnMinimized and Always at any time; for OnlyWhenOpen only while the
+      // window is not open.
+      notificationArea.ShowIcon(
+        sysTrayConfig == App.Settings.PolicySysTray.Dynamic ||
+        sysTrayConfig == App.Settings.PolicySysTray.OnlyOnMinimized ||
+        sysTrayConfig == App.Settings.PolicySysTray.Always ||
+        (sysTrayConfig == App.Settings.PolicySysTray.OnlyWhenOpen && !windowOpen) );
+    }
+
+    private void controlledForm_Resize(object sender, EventArgs e)
+    {
+      // Only non-minimized states are remembered, so reopening never restores to Minimized.
+      if ( controlledForm.WindowState != FormWindowState.Minimized ) {
+        lastFormState = controlledForm.WindowState;
+      } else {
+        Reconfigure(false);
+      }
+    }
+
+    private void notificationArea_OpenWindow(object sender, EventArgs e)
+    {
+      // A visible, non-minimized window is only brought to front; otherwise it is reconfigured as
+      // open.
+      if ( controlledForm.Visible && ( controlledForm.WindowState != FormWindowState.Minimized ) ) {
+        controlledForm.Activate();
+      } else {
+        Reconfigure(true);
+      }
+    }
+
+    private void notificationArea_QuitApplication(object sender, EventArgs e)
+    {
+      if ( controlledForm == null ) {
+        throw RaldalorAssert.VariableIsNull("SysTrayManager.notificationArea_QuitApplication", "controlledForm");
+      }
+      controlledForm.CloseForm();
+    }
+
+    private void SettingsStat_SysTraySupportChanged()
+    {
+      App.Settings.PolicySysTray newPolicy = CoreCtx.Settings.SysTraySupport;
+      // Reconfigures only on a real change of policy.
+      if ( newPolicy != sysTrayConfig ) {
+        sysTrayConfig = newPolicy;
+        Reconfigure(true);
+      }
+    }
+  }
+}

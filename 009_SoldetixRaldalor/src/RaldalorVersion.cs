@@ -1,0 +1,17 @@
+namespace Soldetix.Raldalor
+{
+	internal static class RaldalorVersion
+	{
+		/// <summary>
+		/// Every component version below follows this one value, so changing it moves them all
+		/// together.
+		/// </summary>
+		private const string DefaultVersion = "1.5.0.0";
+		internal const string VerTypes = DefaultVersion;
+		internal const string VerCore = DefaultVersion;
+		internal const string VerData = DefaultVersion;
+		internal const string VerFramework = DefaultVersion;
+		internal const string VerWin32 = DefaultVersion;
+		internal const string VerSerial = DefaultVersion;
+	}
+}

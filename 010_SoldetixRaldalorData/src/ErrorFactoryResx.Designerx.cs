@@ -1,0 +1,66 @@
+namespace Soldetix.Raldalor.Data
+{
+	using System.Resources;
+
+	using System.Reflection;
+
+	using System.Globalization;
+
+	using System.Diagnostics;
+
+	using System.ComponentModel;
+
+
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "2.0.0.0")]
+
+	[System.Diagnostics.DebuggerNonUserCodeAttribute()]
+
+	[System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+
+	internal  class ErrorFactoryResx
+	{
+		
+		private static global::System.Resources.ResourceManager resourceMan;
+		
+		private static global::System.Globalization.CultureInfo resourceCulture;
+		
+		[global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
+		internal ErrorFactoryResx()
+		{
+		}
+		
+		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+		internal static global::System.Resources.ResourceManager ResourceManager
+		{
+			get
+			{
+				if ((object.ReferenceEquals(resourceMan, null)))
+				{
+					global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Soldetix.Raldalor.Data.ErrorFactoryResx", typeof(ErrorFactoryResx).Assembly);
+					resourceMan = temp;
+				}
+				return resourceMan;
+			}
+		}
+		
+		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+		internal static global::System.Globalization.CultureInfo Culture
+		{
+			get
+			{
+				return resourceCulture;
+			}
+			set
+			{
+				resourceCulture = value;
+			}
+		}
+		
+    internal static string MsSqlCompactNotInstalled {
+      get {
+        return ResourceManager.GetString("MsSqlCompactNotInstalled", resourceCulture);
+      }
+    }
+} // ENDCLASS
+
+} // ENDNAMESPACE
