@@ -57,8 +57,8 @@ namespace Soldetix.Raldalor
         public static Exception MissingCaseInSwitch(string procedureName, string missingCaseName)
         {
             // An ApplicationException marks an unhandled branch rather than bad input. Callers
-            // catching ArgumentException will not catch it.
-            return new ApplicationException(string.Format(RaldalorAssertResx.MissingCaseInSwitch, procedureName, missingCaseName));
+            // catching ArgumentException will not catch it. The text shows the case as argument 0.
+            return new ApplicationException(string.Format(RaldalorAssertResx.MissingCaseInSwitch, missingCaseName, procedureName));
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace Soldetix.Raldalor
         public static Exception MissingCaseInSwitch<TCase>(string procedureName, TCase missingCaseValue)
             where TCase : struct
         {
-            // The format receives three arguments: procedure name, the full type name of TCase,
-            // and the case value. For an enum value the value appears by name. The struct
+            // The format receives three arguments: the full type name of TCase, the case value
+            // and the procedure name. For an enum value the value appears by name. The struct
             // constraint restricts this overload to value types such as enums.
-            return new ApplicationException(string.Format(RaldalorAssertResx.MissingCaseInSwitchTyped, procedureName, typeof(TCase).FullName, missingCaseValue));
+            return new ApplicationException(string.Format(RaldalorAssertResx.MissingCaseInSwitchTyped, typeof(TCase).FullName, missingCaseValue, procedureName));
         }
 
         /// <summary>
