@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using Soldetix.Raldalor.Win32Ex.Wrapper;
+using static Soldetix.Raldalor.Win32Ex.Wrapper;
 using Soldetix.Raldalor.Framework.App;
 using Soldetix.Raldalor.Framework.Forms;
 using Soldetix.Raldalor.Framework.Components;

@@ -3,7 +3,7 @@
 using System;
 using System.Reflection;
 
-using Soldetix.Raldalor.Win32Ex.Wrapper;
+using static Soldetix.Raldalor.Win32Ex.Wrapper;
 using Soldetix.Raldalor.Framework.App;
 #endregion
 

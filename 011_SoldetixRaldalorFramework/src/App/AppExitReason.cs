@@ -2,7 +2,7 @@
 
 using System.Windows.Forms;
 
-using Soldetix.Raldalor.Win32Ex.Wrapper;
+using static Soldetix.Raldalor.Win32Ex.Wrapper;
 using Soldetix.Raldalor.Framework.Forms;
 #endregion
 
