@@ -40,7 +40,7 @@ namespace CyroRo.Server
 		{
 			RaldalorDatabase raldalorDatabase;
 			
-			IRaldalorErr error = OpenDatabaseFromFileLocation(sourceDatabasePath, out raldalorDatabase);
+			IRaldalorErr error = OpenDatabaseFromFileLocation(sourceDatabasePath, DatabaseOpenMode.ReadOnly, out raldalorDatabase);
 
 			if(error != null)
 				return error;
@@ -75,24 +75,24 @@ namespace CyroRo.Server
 				   versionId == DatabaseVerId.V15;
 		}
 		
-		private IRaldalorErr OpenDatabaseFromFileLocation(string sourceDatabasePath, out RaldalorDatabase raldalorDatabase)
+		private IRaldalorErr OpenDatabaseFromFileLocation(string sourceDatabasePath, DatabaseOpenMode openMode, out RaldalorDatabase raldalorDatabase)
 		{
 			raldalorDatabase = null;
 
 			DatabaseEngineType databaseEngine;
 			RaldalorDatabase.Specification databaseSpecification;
 
-			// The file extension alone picks the engine, compared case-insensitively. Both engines
-			// open the file read-only, and that includes the target in ConvertDatabase.
+			// The file extension alone picks the engine, compared case-insensitively. The file is
+			// opened in the caller's mode: read-only for a source, read/write for the target.
 			switch(Path.GetExtension(sourceDatabasePath).ToLower())
 			{
 			case ExtMsAccess:
-				databaseEngine          = DatabaseEngineType.OleDb;
-				databaseSpecification   = DatabaseFactory.GetSpecificationOleDb(sourceDatabasePath, DatabaseOpenMode.ReadOnly);
+				databaseEngine          = DatabaseEngineType.EngineOleDb;
+				databaseSpecification   = DatabaseFactory.GetSpecificationOleDb(sourceDatabasePath, openMode);
 				break;
 			case ExtMsSql:
-				databaseEngine          = DatabaseEngineType.MsSqlCe;
-				databaseSpecification   = DatabaseFactory.GetSpecificationSqlCompact(sourceDatabasePath, DatabaseOpenMode.ReadOnly);
+				databaseEngine          = DatabaseEngineType.EngineSqlCompact;
+				databaseSpecification   = DatabaseFactory.GetSpecificationSqlCompact(sourceDatabasePath, openMode);
 				break;
 			default:
 				return ErrorFactory.UnknownDatabaseFileExtension(Path.GetExtension(sourceDatabasePath).ToLower());
@@ -129,7 +129,7 @@ namespace CyroRo.Server
 			// bad version string, is swallowed and turns into VerNull.
 			try
             {
-				if(database.EngineType == DatabaseEngineType.MsSqlCe)
+				if(database.EngineType == DatabaseEngineType.EngineSqlCompact)
 				{
 					return GetDatabaseVersion(database, "DATABASE", "DB_VERSION");
 				}
@@ -186,7 +186,7 @@ namespace CyroRo.Server
 				return error;
 
 			RaldalorDatabase raldalorSourceDatabase;
-			error = OpenDatabaseFromFileLocation(sourceDatabaseLocation, out raldalorSourceDatabase);
+			error = OpenDatabaseFromFileLocation(sourceDatabaseLocation, DatabaseOpenMode.ReadOnly, out raldalorSourceDatabase);
 
 			if(error != null)
 				return error;
@@ -202,7 +202,7 @@ namespace CyroRo.Server
 				
 				RaldalorDatabase raldalorTargetDatabase;
 				
-				error = OpenDatabaseFromFileLocation(targetDatabaseLocation, out raldalorTargetDatabase);
+				error = OpenDatabaseFromFileLocation(targetDatabaseLocation, DatabaseOpenMode.ReadWrite, out raldalorTargetDatabase);
 				
 				if(error != null)
 					return error;

@@ -26,7 +26,7 @@ namespace CyroRo.Server
                 if (err != null)
                     return err;
 
-                using (RaldalorDatabase db = DatabaseFactory.GetDbInstance(DatabaseEngineType.SqlCompactEdition))
+                using (RaldalorDatabase db = DatabaseFactory.GetDbInstance(DatabaseEngineType.EngineSqlCompact))
                 {
                     // Opened in exclusive mode so nothing else touches the file while it is being
                     // set up.

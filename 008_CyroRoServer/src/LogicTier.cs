@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Soldetix.Raldalor;
 using Soldetix.Raldalor.Collections;
 using Soldetix.Raldalor.Data;
-using Soldetix.Raldalor.Exceptions;
-using Soldetix.Raldalor.Text;
 using Soldetix.Raldalor.Types;
 
 using CyroRo.Server.V15;
@@ -67,7 +65,7 @@ namespace CyroRo.Server
         internal static LogicTier MakeInstance(DatabaseLayer databaseTier)
             {
             if (databaseTier == null)
-                RaldalorAssert.ParameterIsNull("LogicTier.MakeInstance", "databaseTier");
+                throw RaldalorAssert.ParameterIsNull("LogicTier.MakeInstance", "databaseTier");
             var instance = new LogicTier(databaseTier);
             return instance;
             }
@@ -1273,29 +1271,29 @@ namespace CyroRo.Server
             var dirtyFlags = CompareRecords(cachedRecord, taskRecord);
             // Used later to tell a real name clash apart from an update failure on an unchanged
             // name.
-            var taskNameChanged = (dirtyFlags & TaskChangedFields.TaskName) != 0;
+            var taskNameChanged = (dirtyFlags & TaskChangedFields.Name) != 0;
 
             // Check if task being modified is the present job task.
             var needCancelJob = taskRecord.TSK_CONTAINER.ValueNative && taskRecord.TSK_ID == jobCache.PresentTaskId;
 
             // If the record was not modified, don't bother updating it.
-            if (dirtyFlags == TaskChangedFields.NoChange)
+            if (dirtyFlags == TaskChangedFields.None)
                 return RaldalorErr.NoError;
 
             // Only the following fields may be modified thru this method:
             // Description, Container, Shortcut and Name.
             if ((dirtyFlags & ~(
-                TaskChangedFields.TaskDescription | 
-                TaskChangedFields.TaskContainer | TaskChangedFields.TaskShortcut |
-                TaskChangedFields.TaskName)) != 0)
+                TaskChangedFields.Description | 
+                TaskChangedFields.IsContainer | TaskChangedFields.IsPinned |
+                TaskChangedFields.Name)) != 0)
                 {
                 // Changing the parent, order, ID or creation time here is a programming error, not
                 // a user error, so it throws. The message lists only the forbidden flags.
                 throw ExceptionFactory.LogicLayer_ProhibitedTaskFieldChange
                     (dirtyFlags & ~(
-                    TaskChangedFields.TaskDescription | 
-                    TaskChangedFields.TaskContainer |TaskChangedFields.TaskShortcut |
-                    TaskChangedFields.TaskName));
+                    TaskChangedFields.Description | 
+                    TaskChangedFields.IsContainer |TaskChangedFields.IsPinned |
+                    TaskChangedFields.Name));
                 }
 
             // Pinned tasks cannot be associated with any sub-tasks because
@@ -1400,24 +1398,24 @@ namespace CyroRo.Server
         internal static TaskChangedFields CompareRecords(RecordTask record1, RecordTask record2)
             {
             // Each differing field sets its own flag. For example, a rename plus a new description
-            // gives TaskName | TaskDescription, and identical records give NoChange.
-            var result = TaskChangedFields.NoChange;
+            // gives Name | Description, and identical records give None.
+            var result = TaskChangedFields.None;
             if (record1.TSK_CREATED != record2.TSK_CREATED)
-                result |= TaskChangedFields.TaskCreated;
+                result |= TaskChangedFields.DateCreated;
             if (record1.TSK_DESCRIPTION != record2.TSK_DESCRIPTION)
-                result |= TaskChangedFields.TaskDescription;
+                result |= TaskChangedFields.Description;
             if (record1.TSK_ID != record2.TSK_ID)
-                result |= TaskChangedFields.TaskId;
+                result |= TaskChangedFields.Id;
             if (record1.TSK_CONTAINER != record2.TSK_CONTAINER)
-                result |= TaskChangedFields.TaskContainer;
+                result |= TaskChangedFields.IsContainer;
             if (record1.TSK_SHORTCUT != record2.TSK_SHORTCUT)
-                result |= TaskChangedFields.TaskShortcut;
+                result |= TaskChangedFields.IsPinned;
             if (record1.TSK_ORDER != record2.TSK_ORDER)
-                result |= TaskChangedFields.TaskOrder;
+                result |= TaskChangedFields.Order;
             if (record1.TSK_PARENT_ID != record2.TSK_PARENT_ID)
-                result |= TaskChangedFields.TaskParent;
+                result |= TaskChangedFields.ParentId;
             if (record1.TSK_NAME != record2.TSK_NAME)
-                result |= TaskChangedFields.TaskName;
+                result |= TaskChangedFields.Name;
             return result;
             }
 
@@ -1609,7 +1607,7 @@ namespace CyroRo.Server
 
             // With the policy off, every item is recorded however short it is, including zero
             // length.
-            if (rxWorkItem.inPolicyShortJob == PolicyShortJob.Off)
+            if (rxWorkItem.inPolicyShortJob == PolicyShortJob.RegisterAll)
                 return true;
 
             // Determine the elapsed time between the job start and the job stop.
@@ -1619,8 +1617,8 @@ namespace CyroRo.Server
             // if so then let the work item stay as is.
             if (interval.TotalSeconds >= rxWorkItem.inShortJobThreshold)
                 return true;
-            // A Discard policy drops the short item with no trace.
-            if (rxWorkItem.inPolicyShortJob == PolicyShortJob.Discard)
+            // A SilentAbandon policy drops the short item with no trace.
+            if (rxWorkItem.inPolicyShortJob == PolicyShortJob.SilentAbandon)
                 return false;
             // With any other policy the short item is handed back unsaved in outShortWorkItem, so
             // the caller can decide what to do with it.

@@ -208,12 +208,12 @@ namespace CyroRo.Server
                 if (raldalorDatabase == null) {
                     // Created only on first use; later opens reuse the instance kept by CloseCore.
                     raldalorDatabase = DatabaseFactory.GetDbInstance(
-                        DatabaseEngineType.SqlCompact);
+                        DatabaseEngineType.EngineSqlCompact);
                 }
 
                 if ((resultError = raldalorDatabase.OpenConnection(
                         DatabaseFactory.GetSpecificationSqlCompact(databasePath,
-                                                                   DatabaseOpenMode.OpenExisting))) != null) {
+                                                                   DatabaseOpenMode.ReadWrite))) != null) {
                     // Leaving here still runs the finally block, which releases the database
                     // object because the error is not null.
                     return resultError;

@@ -566,17 +566,17 @@ namespace CyroRo.Server
 
             // Assert if only fields: identity, parent, order are unchanged.
             if (((int)changedFields & ~((int)(
-                TaskChangedFields.TSK_NAME |
-                TaskChangedFields.TSK_DESCRIPTION |
-                TaskChangedFields.TSK_SHORTCUT |
-                TaskChangedFields.TSK_CONTAINER
+                TaskChangedFields.Name |
+                TaskChangedFields.Description |
+                TaskChangedFields.IsPinned |
+                TaskChangedFields.IsContainer
                 ))) != 0)
             {
                 throw ExceptionFactory.TaskCache_ProhibitedTaskFieldChange(changedFields & ~(
-                    TaskChangedFields.TSK_NAME |
-                    TaskChangedFields.TSK_DESCRIPTION |
-                    TaskChangedFields.TSK_SHORTCUT |
-                    TaskChangedFields.TSK_CONTAINER
+                    TaskChangedFields.Name |
+                    TaskChangedFields.Description |
+                    TaskChangedFields.IsPinned |
+                    TaskChangedFields.IsContainer
                     ));
             }
 
@@ -589,7 +589,7 @@ namespace CyroRo.Server
             intTask.Task.TSK_NAME = taskRecord.TSK_NAME;
 
             // If name changed reset path in this task and those below.
-            if ((changedFields & TaskChangedFields.TSK_NAME) != 0)
+            if ((changedFields & TaskChangedFields.Name) != 0)
             {
                 // Descendant paths embed this task's name, so they are cleared with it. They
                 // rebuild lazily on next access.

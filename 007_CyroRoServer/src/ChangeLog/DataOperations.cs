@@ -47,6 +47,10 @@ namespace CyroRo.Server.ChangeLog
     /// Each interface below is returned with the matching DataOperationType in OperationType;
     /// handlers switch on that value before casting.
     /// </summary>
+    public interface IOpeJobDeleted : IDataOperation
+    {
+    }
+
     public interface IOpeJobStarted : IDataOperation
     {
         RaldalorInt TaskId { get; }

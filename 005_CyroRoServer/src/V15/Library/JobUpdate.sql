@@ -1,0 +1,2 @@
+UPDATE RUNNING
+SET RUN_TSK_ID = @RunTskId, RUN_STARTED = @RunStarted, RUN_DESCRIPTION = @RunDescription

@@ -1,0 +1,3 @@
+UPDATE ACTIVITY
+SET ACT_TSK_ID = @ActTskId, ACT_STARTED = @ActStarted, ACT_FINISHED = @ActFinished, ACT_DESCRIPTION = @ActDescription
+WHERE ACT_ID = @ActId
