@@ -1016,7 +1016,7 @@ namespace CyroRo.Server
         /// The inclusive begin date range for work items.
         /// </param>
         /// <param name="filterPeriodEnd">
-        /// The exclusive end date range for work items.
+        /// The inclusive end date range for work items.
         /// </param>
         /// <param name="enumerateProc">
         /// The delegate that will be invoked for each <see cref="DtoWorkItem"/>
@@ -1030,8 +1030,8 @@ namespace CyroRo.Server
             if (enumerateProc == null)
                 throw RaldalorAssert.ParameterIsNull("LogicTier.EnumerateWorkItems", "enumerateProc");
 
-            // The begin bound is inclusive and the end bound exclusive. For example, a begin of
-            // midnight on day 1 and an end of midnight on day 2 covers exactly one day.
+            // Both bounds are whole days and inclusive: the database layer cuts the begin to
+            // midnight and moves the end to the midnight after it, so day 1 to day 1 is one day.
             EnsureNotDisposed("LogicTier.EnumerateWorkItems");
             EnsureInitialized("LogicTier.EnumerateWorkItems");
 
@@ -1060,7 +1060,7 @@ namespace CyroRo.Server
         /// The inclusive begin date range for work items.
         /// </param>
         /// <param name="filterPeriodEnd">
-        /// The exclusive end date range for work items.
+        /// The inclusive end date range for work items.
         /// </param>
         /// <param name="enumerateProc">
         /// The delegate that will be invoked for each <see cref="DtoWorkItem"/>
