@@ -4,7 +4,6 @@ using Soldetix.Raldalor.Framework;
 using Soldetix.Raldalor.Types;
 using CyroRo.Server;
 using CyroRo.App.Views;
-using CyroRo.App.Controls;
 
 namespace CyroRo.App
 {
@@ -83,12 +82,12 @@ namespace CyroRo.App
 		}
 
 		/// <summary>
-		/// Asks for confirmation unless the policy is NoConfirmation. A task with sub-items always
-		/// asks. A task without them asks only under the OnlyWhenOrphaned policy.
+		/// Asks for confirmation unless the policy is NeverAsk. A task with sub-items always
+		/// asks. A task without them asks only under the AlwaysAsk policy.
 		/// </summary>
 		private static void DeleteTask (ILogicExecutor logicExecutor, RaldalorInt taskId)
 		{
-			if (CoreCtx.Settings.PolicyDeleteTask != Settings.PolicyDeleteTask.NoConfirmation)
+			if (CoreCtx.Settings.PolicyDeleteTask != Settings.PolicyDeleteTask.NeverAsk)
 			{
 				// The path and the sub-item check are read before the delete, because the dialogs
 				// need them and they would be gone afterwards.
@@ -108,7 +107,7 @@ namespace CyroRo.App
 						return;
 					}
 				}
-				else if (CoreCtx.Settings.PolicyDeleteTask == Settings.PolicyDeleteTask.OnlyWhenOrphaned &&
+				else if (CoreCtx.Settings.PolicyDeleteTask == Settings.PolicyDeleteTask.AlwaysAsk &&
 					false == UserResponseDialogs.DeleteTaskOrphaned (taskPath))
 				{
 					return;
@@ -173,13 +172,13 @@ namespace CyroRo.App
 		}
 		
 		/// <summary>
-		/// Under the WithConfirmation policy, the prompt shows the job's task path, its start time
+		/// Under the AlwaysAsk policy, the prompt shows the job's task path, its start time
 		/// and the time elapsed so far. For example, a job started at 09:00 and cancelled at 10:30
 		/// shows 1:30.
 		/// </summary>
 		public static void CancelJob (ILogicExecutor logicExecutor)
 		{
-			if (CoreCtx.Settings.PolicyCancelJob == Settings.PolicyCancelJob.WithConfirmation)
+			if (CoreCtx.Settings.PolicyCancelJob == Settings.PolicyCancelJob.AlwaysAsk)
 			{
 				DtoJob recordJob = logicExecutor.ExecuteQuery (logic =>{ return logic.GetJob (); });
 				string taskPath = logicExecutor.ExecuteQuery (logic => {return logic.GetTaskPath (recordJob.TaskId); });
@@ -222,7 +221,7 @@ namespace CyroRo.App
 		/// </summary>
 		private static void DeleteWorkItem (ILogicExecutor logicExecutor, RaldalorInt workItemId)
 		{
-			if (CoreCtx.Settings.PolicyDeleteWorkItem == Settings.PolicyDeleteWorkItem.WithConfirmation)
+			if (CoreCtx.Settings.PolicyDeleteWorkItem == Settings.PolicyDeleteWorkItem.AlwaysAsk)
 			{
 				var workItem = logicExecutor.ExecuteQuery (logic => { return logic.GetWorkItemDto (workItemId); }); 
 				var taskPath = logicExecutor.ExecuteQuery (logic => { return logic.GetTaskPath (workItem.TaskId); });

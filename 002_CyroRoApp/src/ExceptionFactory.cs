@@ -77,6 +77,15 @@ namespace CyroRo.App
                 licenseType));
         }
 
+        /// <summary>
+        /// No means to verify a licence ships with this build, so every licence is refused.
+        /// </summary>
+        internal static Exception Lic_NotVerifiable()
+        {
+            return new ApplicationException(
+                ExceptionFactoryResx.Lic_NotVerifiable);
+        }
+
         #endregion
     }
 }

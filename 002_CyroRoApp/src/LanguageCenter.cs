@@ -30,7 +30,7 @@ namespace CyroRo.App
         /// The order is not used by lookups; IsGuiLanguage matches only exact lower-case codes, so
         /// "zh-CN" passes but "zh" does not.
         /// </summary>
-        private static string[] guiLanguages = new string[] {
+        internal static string[] guiLanguages = new string[] {
             LcEnglish, 
             LcPolish, 
             LcGerman,
@@ -44,7 +44,7 @@ namespace CyroRo.App
         /// Help exists for a subset of GUI languages; a GUI language missing here has no help file
         /// of its own.
         /// </summary>
-        private static string[] helpLanguages = new string[] {
+        internal static string[] helpLanguages = new string[] {
             LcEnglish, 
             LcPolish
         };

@@ -911,7 +911,7 @@ namespace CyroRo.App
 			_createTimeOnStatusStatistics = false;
 
 			_policyDeleteTask = PolicyDeleteTask.AlwaysAsk;
-			_policyShortJob = PolicyShortJob.LeaveIt;
+			_policyShortJob = PolicyShortJob.RegisterAll;
 			_policyCancelJob = PolicyCancelJob.AlwaysAsk;
 			_policyDeleteWorkItem = PolicyDeleteWorkItem.AlwaysAsk;
 			_policyQuantumFormula = PolicyQuantumFormula.Ceil;

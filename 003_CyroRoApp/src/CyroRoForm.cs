@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 
 using Soldetix.Raldalor.Framework;
-using Soldetix.Raldalor.LicenseCenter;
+using static Soldetix.Raldalor.LicenseCenter;
 
 namespace CyroRo.App {
   /// <summary>

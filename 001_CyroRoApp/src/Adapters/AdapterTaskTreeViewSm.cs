@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using CyroRo.App.Views;
 using Soldetix.Raldalor;
+using Soldetix.Raldalor.Types;
 using Soldetix.Raldalor.Framework;
 using CyroRo.Server;
 

@@ -64,14 +64,14 @@ namespace CyroRo.App.Extensions
 		}
 
 		/// <summary>
-		/// With a 900 s quantum and 1000 s: Down gives 900, Round gives 900, Up gives 1800. Any
+		/// With a 900 s quantum and 1000 s: Floor gives 900, Round gives 900, Ceil gives 1800. Any
 		/// other formula returns the seconds as they are.
 		/// </summary>
 		private static TimeSpan CalcDurationQuant(double seconds, PolicyQuantumFormula quantumFormula, ushort quantumSecs)
 		{
 			switch (quantumFormula)
 			{
-				case PolicyQuantumFormula.Down:
+				case PolicyQuantumFormula.Floor:
 					seconds = quantumSecs * Math.Floor(seconds / quantumSecs);
 					break;
 				case PolicyQuantumFormula.Round:
@@ -79,7 +79,7 @@ namespace CyroRo.App.Extensions
 					// to the even multiple: 450 s becomes 0 and 1350 s becomes 1800.
 					seconds = quantumSecs * Math.Round(seconds / quantumSecs);
 					break;
-				case PolicyQuantumFormula.Up:
+				case PolicyQuantumFormula.Ceil:
 					seconds = quantumSecs * Math.Ceiling(seconds / quantumSecs);
 					break;
 			}

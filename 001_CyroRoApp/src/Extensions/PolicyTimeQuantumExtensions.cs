@@ -8,44 +8,43 @@ namespace CyroRo.App.Extensions
         {
         #region internal methods
         /// <summary>
-        /// Maps each quantum to its length in seconds, e.g. SecondsNineHundret gives 900 and
-        /// SecondsThreeSixHundret gives 3600.
+        /// Maps each quantum to its length in seconds, e.g. Q15m gives 900 and Q1h gives
+        /// 3600.
         /// </summary>
         internal static UInt16 ToSeconds(this PolicyTimeQuantum timeQuantum)
             {
             PolicyTimeQuantum enumVal = timeQuantum;
             switch (enumVal)
                 {
-                case PolicyTimeQuantum.SecondsOne:
+                case PolicyTimeQuantum.Q1s:
                     return 1;
-                case PolicyTimeQuantum.SecondsFive:
+                case PolicyTimeQuantum.Q5s:
                     return 5;
-                case PolicyTimeQuantum.SecondsTen:
+                case PolicyTimeQuantum.Q10s:
                     return 10;
-                case PolicyTimeQuantum.SecondsFifteen:
+                case PolicyTimeQuantum.Q15s:
                     return 15;
-                case PolicyTimeQuantum.SecondsTwenty:
+                case PolicyTimeQuantum.Q20s:
                     return 20;
-                case PolicyTimeQuantum.SecondsThirty:
+                case PolicyTimeQuantum.Q30s:
                     return 30;
-                case PolicyTimeQuantum.SecondsSixty:
+                case PolicyTimeQuantum.Q1m:
                     return 60;
-                case PolicyTimeQuantum.SecondsOneTwenty:
+                case PolicyTimeQuantum.Q2m:
                     return 120;
-                // The enum member names spell "Hundret"; they are used here exactly as declared.
-                case PolicyTimeQuantum.SecondsThreeHundret:
+                case PolicyTimeQuantum.Q5m:
                     return 300;
-                case PolicyTimeQuantum.SecondsThreeSixty:
+                case PolicyTimeQuantum.Q6m:
                     return 360;
-                case PolicyTimeQuantum.SecondsSixHundret:
+                case PolicyTimeQuantum.Q10m:
                     return 600;
-                case PolicyTimeQuantum.SecondsNineHundret:
+                case PolicyTimeQuantum.Q15m:
                     return 900;
-                case PolicyTimeQuantum.SecondsOneTwoHundret:
+                case PolicyTimeQuantum.Q20m:
                     return 1200;
-                case PolicyTimeQuantum.SecondsOneEightHundret:
+                case PolicyTimeQuantum.Q30m:
                     return 1800;
-                case PolicyTimeQuantum.SecondsThreeSixHundret:
+                case PolicyTimeQuantum.Q1h:
                     return 3600;
                 // Every enum member must have a case. A value that is added but not mapped here
                 // throws through the missing-case assert instead of returning a default length.

@@ -66,34 +66,34 @@ namespace CyroRo.App.Views
 		{
 			switch (databaseOperation.OperationType)
 			{
-				case DataOperationType.OpeJobDeleted:
+				case DataOperationType.JobDeleted:
 					OnOpeJobDeleted(RaldalorCast.Cast<IOpeJobDeleted>(databaseOperation));
 					break;
-				case DataOperationType.OpeJobStarted:
+				case DataOperationType.JobStarted:
 					OnOpeJobStarted(RaldalorCast.Cast<IOpeJobStarted>(databaseOperation));
 					break;
-				case DataOperationType.OpeJobStopped:
+				case DataOperationType.JobStopped:
 					OnOpeJobStopped(RaldalorCast.Cast<IOpeJobStopped>(databaseOperation));
 					break;
-				case DataOperationType.OpeTaskAdded:
+				case DataOperationType.TaskAdded:
 					OnOpeTaskAdded(RaldalorCast.Cast<IOpeTaskAdded>(databaseOperation));
 					break;
-				case DataOperationType.OpeTaskChanged:
+				case DataOperationType.TaskChanged:
 					OnOpeTaskChanged(RaldalorCast.Cast<IOpeTaskChanged>(databaseOperation));
 					break;
-				case DataOperationType.OpeTaskDeleted:
+				case DataOperationType.TaskDeleted:
 					OnOpeTaskDeleted(RaldalorCast.Cast<IOpeTaskDeleted>(databaseOperation));
 					break;
-				case DataOperationType.OpeTasksPathsChanged:
+				case DataOperationType.TasksPathsChanged:
 					OnOpeTasksPathsChanged(RaldalorCast.Cast<IOpeTasksPathsChanged>(databaseOperation));
 					break;
-				case DataOperationType.OpeWorkItemAdded:
+				case DataOperationType.WorkItemAdded:
 					OnOpeWorkItemAdded(RaldalorCast.Cast<IOpeWorkItemAdded>(databaseOperation));
 					break;
-				case DataOperationType.OpeWorkItemUpdated:
+				case DataOperationType.WorkItemUpdated:
 					OnOpeWorkItemUpdated(RaldalorCast.Cast<IOpeWorkItemUpdated>(databaseOperation));
 					break;
-				case DataOperationType.OpeWorkItemDeleted:
+				case DataOperationType.WorkItemDeleted:
 					OnOpeWorkItemDeleted(RaldalorCast.Cast<IOpeWorkItemDeleted>(databaseOperation));
 					break;
 				default:

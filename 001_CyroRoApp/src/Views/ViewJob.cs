@@ -174,7 +174,7 @@ namespace CyroRo.App.Views
 			{
 				// Only a name change refreshes the cached name and path; other field changes raise
 				// nothing.
-				if ((iOpeTaskChanged.ChangedFields & DtoTaskField.Name) != 0)
+				if ((iOpeTaskChanged.ChangedFields & TaskChangedFields.Name) != 0)
 				{
 					dataTaskName = iOpeTaskChanged.Task.Name.ValueNative;
 					dataTaskPath = iOpeTaskChanged.Task.Path;

@@ -209,7 +209,7 @@ namespace CyroRo.App.Views
             {
             // If the IsPinned flag changed, the change is really an add or a delete of a shortcut;
             // otherwise only the path can have changed.
-            bool addOrDeleteMeltedInIsPinned = (iOpeTaskChanged.ChangedFields & TaskChangedFlags.IsPinned) != 0;
+            bool addOrDeleteMeltedInIsPinned = (iOpeTaskChanged.ChangedFields & TaskChangedFields.IsPinned) != 0;
             if (iOpeTaskChanged.Task.IsPinned.ValueNative)
                 {
                 if (addOrDeleteMeltedInIsPinned)

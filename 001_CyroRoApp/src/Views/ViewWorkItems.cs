@@ -4,6 +4,7 @@ using Soldetix.Raldalor;
 using Soldetix.Raldalor.Collections;
 using Soldetix.Raldalor.Types;
 using CyroRo.Server;
+using ChangeLog = CyroRo.Server.ChangeLog;
 
 namespace CyroRo.App.Views
 {

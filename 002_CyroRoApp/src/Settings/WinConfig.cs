@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using Soldetix.Raldalor;
 using Soldetix.Raldalor.Serial;
-using Soldetix.Raldalor.Serial.Structured;
 
 namespace CyroRo.App.Settings
   {

@@ -137,12 +137,12 @@ namespace CyroRo {
 
 			try {
 				DatabaseVer dbVer = DatabaseVer.VerNull;
-				IRaldalorErr err = databaseConverter.OpenSourceDatabaseMdbOrSdf(fname, out dbVer);
+				IRaldalorErr err = databaseConverter.OpenSourceDatabaseMdbOrSdf(fname, ref dbVer);
 
 				// A typed error code means the file was read but cannot or need not be converted.
 				// The version is still shown, and conversion stays disabled.
 				if (err != null && err.IsErrorCode<ErrorFactoryId>()) {
-					SetAnalysisResult(err.GetErrorCode<ErrorFactoryId>() == ErrorFactoryId.NoConversionRequired ? txtConversionNr.ResText : txtNoConversion.ResText, false);
+					SetAnalysisResult(err.GetErrorCode<ErrorFactoryId>() == ErrorFactoryId.VersionSame ? txtConversionNr.ResText : txtNoConversion.ResText, false);
 					lblDetails.Text = err.ErrorMessage;
 					lblDatabaseVersionValue.Text = dbVer.ToString();
 					ConversionStage = EnumStage.AnalysedNoConversion;
@@ -282,11 +282,11 @@ namespace CyroRo {
 		} // onConversionProgess
 
 		private void btnHelp_Click(object sender, EventArgs e) {
-			HelpCenter.ShowTopic(HelpCenterId.TP_CONVERT_DATABASE_DIALOG);
+			HelpCenter.ShowTopic(HelpCenterId.DatabaseConverter);
 		} // btnHelp_Click
 
 		protected override void OnHelpRequested(HelpEventArgs hevent) {
-			HelpCenter.ShowTopic(HelpCenterId.TP_CONVERT_DATABASE_DIALOG);
+			HelpCenter.ShowTopic(HelpCenterId.DatabaseConverter);
 			hevent.Handled = true;
 			base.OnHelpRequested(hevent);
 		} // OnHelpRequested

@@ -11,7 +11,7 @@ using Soldetix.Raldalor.Framework.Forms;
 using Soldetix.Raldalor.IO;
 using Soldetix.Raldalor.Win32;
 using Soldetix.Raldalor.Win32.Enums;
-using Soldetix.Raldalor.Win32Ex.Wrapper;
+using static Soldetix.Raldalor.Win32Ex.Wrapper;
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -270,7 +270,7 @@ namespace CyroRo
 
         private void dlgEnvironment_HelpClicked(object sender, EventArgs e)
         {
-            HelpCenter.ShowTopic(HelpCenterId.DlgEnvironment);
+            HelpCenter.ShowTopic(HelpCenterId.DialogBoxEnvironment);
         }
 
         private void CmdHelpContents()
@@ -348,7 +348,7 @@ namespace CyroRo
 
         private void newVersionDialog_HelpClicked(object sender, EventArgs e)
         {
-            HelpCenter.ShowTopic(HelpCenterId.DlgNewVersion);
+            HelpCenter.ShowTopic(HelpCenterId.DialogBoxCheckWeb);
         }
 
 
@@ -417,14 +417,18 @@ namespace CyroRo
             {
                 // Layout and open-window flags are recorded before the database closes, because
                 // CloseBusinessLayerCore closes the child windows and their open state would be
-                // lost. Windows shutdown and Task Manager closes pass WindowsShutdown, and every
-                // other reason passes DatabaseClose. If the server refuses to close, the form
+                // lost. Windows shutdown and Task Manager closes pass SystemShutdown, and every
+                // other reason passes ApplicationQuit. If the server refuses to close, the form
                 // stays open.
                 SaveWindowLocation();
                 PrepareConfigurationForSave();
                 e.Cancel = !CloseBusinessLayerCore(e.CloseReason == CloseReason.WindowsShutDown ||
                     e.CloseReason == CloseReason.TaskManagerClosing ?
-                    DbCloseReason.WindowsShutdown : DbCloseReason.DatabaseClose);
+                    DbCloseReason.SystemShutdown : DbCloseReason.ApplicationQuit);
+                // What was recorded above and by the closing child windows is kept for the next
+                // start.
+                if (!e.Cancel)
+                    CoreCtx.Settings.SaveSettings();
             }
 
             base.OnFormClosing(e);
@@ -474,7 +478,7 @@ namespace CyroRo
             if (WindowState == FormWindowState.Normal)
             {
                 CoreCtx.Settings.WinCfgMain.Location = Location;
-                CoreCtx.Settings.WinCfgMain.ClientSize = Size;
+                CoreCtx.Settings.WinCfgMain.ClientSize = ClientSize;
             }
             CoreCtx.Settings.WinCfgMain.ValidCore = true;
         }

@@ -262,15 +262,15 @@ namespace CyroRo {
          // The quick-task submenu is rebuilt only after a database was opened or closed. When only
          // the running task changed, just the check marks are refreshed. Either way the status is
          // then marked up to date.
-         if (AdapterSysTray.UpdateStatus == AdapterSysTray.MenuUpdateStatus.DatabaseOpened) {
+         if (AdapterSysTray.UpdateStatus == AdapterSysTray.MenuUpdateStatus.FullRefresh) {
             this.RebuildQuickTaskMenu();
             this.CheckActiveQuickTask();
-            AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.ClosedMenu_Uptodate;
+            AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.InTact;
             return;
          }
-         if (AdapterSysTray.UpdateStatus == AdapterSysTray.MenuUpdateStatus.ClosedMenu_TaskChanged) {
+         if (AdapterSysTray.UpdateStatus == AdapterSysTray.MenuUpdateStatus.ActiveTask) {
             this.CheckActiveQuickTask();
-            AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.ClosedMenu_Uptodate;
+            AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.InTact;
             return;
          }
          return;
@@ -340,7 +340,7 @@ namespace CyroRo {
 
       private void businessLayer_BusinessOpened(Object sender, EventArgs e) {
          this.ActivateBusinessItems();
-         AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.DatabaseOpened;
+         AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.FullRefresh;
          // Only an icon that is already visible is refreshed; a hidden icon is set up when it is
          // next shown.
          this.SetupTrayInfo_IfVisible(false);
@@ -348,9 +348,9 @@ namespace CyroRo {
 
       private void businessLayer_BusinessClosed(Object sender, EventArgs e) {
          this.FreeBusinessObjects();
-         // A close also sets DatabaseOpened, so the next popup rebuilds the submenu from the
+         // A close also sets FullRefresh, so the next popup rebuilds the submenu from the
          // now-null adapter and shows the "no valid tasks" item.
-         AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.DatabaseOpened;
+         AdapterSysTray.UpdateStatus = AdapterSysTray.MenuUpdateStatus.FullRefresh;
          // forceClosed is passed because the server host may still report itself open while the
          // closed event is raised.
          this.SetupTrayInfo_IfVisible(true);

@@ -75,9 +75,9 @@ namespace CyroRo
 		{
 			Version ourVersion = FrameworkCtx.AppVersion;
 
-			// Nothing is downloaded when this build is at least the stable version and, if a
-			// development version exists, at least that too.
-			if (ourVersion >= stableVersion &&
+			// Nothing is downloaded when this build is at least the stable version, if one exists,
+			// and at least the development version, if one exists.
+			if ((stableVersion == null || ourVersion >= stableVersion) &&
 				(develVersion == null || ourVersion >= develVersion))
 			{
 				lastestInstalled = true;

@@ -483,7 +483,7 @@ namespace CyroRo
 
         private void btnHelp_Click(object sender, EventArgs e)
         {
-            HelpCenter.ShowTopic(HelpCenterId.MNewVersion);
+            HelpCenter.ShowTopic(HelpCenterId.DialogBoxCheckWeb);
         }
 
         internal Exception ExcCaught

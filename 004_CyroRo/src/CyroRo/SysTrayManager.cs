@@ -37,7 +37,7 @@ namespace CyroRo
       // seeds the state restored on open.
       if ( CoreCtx.Settings.WinCfgMain.ValidCore ) {
         controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
-        controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
+        controlledForm.ClientSize = CoreCtx.Settings.WinCfgMain.ClientSize;
         controlledForm.StartPosition = FormStartPosition.Manual;
         lastFormState = CoreCtx.Settings.WinCfgMain.State;
       }
@@ -58,7 +58,7 @@ namespace CyroRo
           controlledForm.WindowState = CoreCtx.Settings.WinCfgMain.State;
         } else {
           controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
-          controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
+          controlledForm.ClientSize = CoreCtx.Settings.WinCfgMain.ClientSize;
         }
       }
     }
@@ -89,17 +89,18 @@ namespace CyroRo
       bool yesTaskbar, yesAltTab;
       FormWindowState currentState;
       if ( windowOpen ) {
-        yesTaskbar = (sysTrayConfig != App.Settings.PolicySysTray.OnlyOnMinimized);
+        yesTaskbar = (sysTrayConfig != App.Settings.PolicySysTray.TrayAlwaysNoTaskBar);
         yesAltTab = true;
         // Opening from minimized restores Normal, otherwise the last non-minimized state such as
         // Maximized.
         currentState = (lastFormState == FormWindowState.Minimized) ? FormWindowState.Normal : lastFormState;
       } else {
-        // When minimized, the window stays in the taskbar and Alt+Tab only for Never and Always.
-        yesTaskbar = ( sysTrayConfig == App.Settings.PolicySysTray.Never ||
-                       sysTrayConfig == App.Settings.PolicySysTray.Always );
-        yesAltTab = ( sysTrayConfig == App.Settings.PolicySysTray.Never ||
-                      sysTrayConfig == App.Settings.PolicySysTray.Always );
+        // When minimized, the window stays in the taskbar and Alt+Tab only for NoSysTraySupport
+        // and TrayAlwaysTaskBarAlways.
+        yesTaskbar = ( sysTrayConfig == App.Settings.PolicySysTray.NoSysTraySupport ||
+                       sysTrayConfig == App.Settings.PolicySysTray.TrayAlwaysTaskBarAlways );
+        yesAltTab = ( sysTrayConfig == App.Settings.PolicySysTray.NoSysTraySupport ||
+                      sysTrayConfig == App.Settings.PolicySysTray.TrayAlwaysTaskBarAlways );
         currentState = controlledForm.WindowState;
       }
 
@@ -117,13 +118,13 @@ namespace CyroRo
 
     private void ReconfigureSysTray(bool windowOpen)
     {
-      // Shown for Dynamic, OnlyOnMinimized and Always at any time; for OnlyWhenOpen only while the
-      // window is not open.
+      // Shown for TrayAlwaysTaskBarMin, TrayAlwaysNoTaskBar and TrayAlwaysTaskBarAlways at any
+      // time; for SysTrayOrTaskBar only while the window is not open.
       notificationArea.ShowIcon(
-        sysTrayConfig == App.Settings.PolicySysTray.Dynamic ||
-        sysTrayConfig == App.Settings.PolicySysTray.OnlyOnMinimized ||
-        sysTrayConfig == App.Settings.PolicySysTray.Always ||
-        (sysTrayConfig == App.Settings.PolicySysTray.OnlyWhenOpen && !windowOpen) );
+        sysTrayConfig == App.Settings.PolicySysTray.TrayAlwaysTaskBarMin ||
+        sysTrayConfig == App.Settings.PolicySysTray.TrayAlwaysNoTaskBar ||
+        sysTrayConfig == App.Settings.PolicySysTray.TrayAlwaysTaskBarAlways ||
+        (sysTrayConfig == App.Settings.PolicySysTray.SysTrayOrTaskBar && !windowOpen) );
     }
 
     private void controlledForm_Resize(object sender, EventArgs e)

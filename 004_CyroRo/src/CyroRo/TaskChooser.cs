@@ -10,7 +10,7 @@ using Soldetix.Raldalor;
 using CyroRo.App;
 using Soldetix.Raldalor.Framework.Components;
 using Soldetix.Raldalor.Win32Ex;
-using Soldetix.Raldalor.Win32Ex.Wrapper;
+using static Soldetix.Raldalor.Win32Ex.Wrapper;
 using Soldetix.Raldalor.Win32;
 using Soldetix.Raldalor.Win32.Enums;
 
@@ -86,7 +86,7 @@ namespace CyroRo
             // OK is enabled only for a real task that is not a container, so a folder-like node
             // can never be returned.
             btnOk.Enabled = 
-                adSimple.TaskSelectionType == TaskSelectionType.Task && 
+                adSimple.TaskSelectionType == TaskSelectionType.RegularTask && 
                 ! adSimple.SelectedTask.IsContainer.ValueNative;
         }
 
@@ -94,7 +94,7 @@ namespace CyroRo
         {
             // The selection is checked again because Enter or a direct click can arrive while the
             // button state lags behind.
-            if (adSimple.TaskSelectionType == TaskSelectionType.Task)
+            if (adSimple.TaskSelectionType == TaskSelectionType.RegularTask)
             {
                 ChosenTask = adSimple.SelectedTask;
                 DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -104,7 +104,7 @@ namespace CyroRo
 
         protected override void OnHelpClicked()
         {
-            HelpCenter.ShowTopic(HelpCenterId.MTaskChooser);
+            HelpCenter.ShowTopic(HelpCenterId.DialogTaskChooser);
             base.OnHelpClicked();
         }
 

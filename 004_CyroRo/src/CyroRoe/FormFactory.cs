@@ -21,10 +21,10 @@ namespace CyroRoe
 			{
 				// A selected task becomes the parent of the new task; the root selection creates a
 				// top-level task with a null parent id, and no selection opens nothing.
-				case TaskSelectionType.Task :
+				case TaskSelectionType.RegularTask :
 					FrmCreateTask.CreateOneTask(dialogParent, taskSelectionProvider.SelectedTask.Id);
 					break;
-				case TaskSelectionType.Root :
+				case TaskSelectionType.RootTask :
 					FrmCreateTask.CreateOneTask(dialogParent, RaldalorInt.Null);
 					break;
 				default :
@@ -35,7 +35,7 @@ namespace CyroRoe
 
 		internal static void EditTask(Form dialogParent, ITaskSelectionProvider taskSelectionProvider)
 		{
-			if(taskSelectionProvider.TaskSelectionType == TaskSelectionType.Task )
+			if(taskSelectionProvider.TaskSelectionType == TaskSelectionType.RegularTask )
 			{
 				FrmTaskInfo.EditOneTask(dialogParent, taskSelectionProvider.SelectedTask);
 			}
@@ -71,7 +71,7 @@ namespace CyroRoe
 
 		internal static void StartTask_TaskTree(Form dialogParent, ILogicExecutor logicExecutor, ITaskSelectionProvider taskSelectionProvider)
 		{
-			if(taskSelectionProvider.TaskSelectionType == TaskSelectionType.Task )
+			if(taskSelectionProvider.TaskSelectionType == TaskSelectionType.RegularTask )
 			{
 				StartTask(dialogParent,logicExecutor, taskSelectionProvider.SelectedTask.Id, RaldalorString.Null, CoreCtx.Settings.ReviewActivityWhenFromTaskTree);
 			}

@@ -100,7 +100,8 @@ namespace Maple
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            // Mono disposes a closed MDI child twice; the second call finds everything released.
+            if (disposing && !IsDisposed)
             {
                 // Clearing the singleton here makes IsOpenForSave false and lets Create build a
                 // new window. Both CloseWnd and a normal close go through this path.
@@ -162,9 +163,9 @@ namespace Maple
         {
             if (gSingleton != null)
             {
-                // Dispose already resets gSingleton through Dispose(bool). The assignment below
-                // repeats it.
-                gSingleton.Dispose();
+                // Close records the settings and disposes the form, which resets gSingleton
+                // through Dispose(bool). The assignment below repeats it.
+                gSingleton.Close();
                 gSingleton = null;
             }
         }
@@ -892,7 +893,7 @@ namespace Maple
 
         protected override HelpCenterId WndHelpEntry
         {
-            get { return HelpCenterId.WorkItems; }
+            get { return HelpCenterId.AppWindowActivities; }
         }
 
         protected override void ForceStatusBarText()

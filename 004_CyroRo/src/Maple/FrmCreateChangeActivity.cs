@@ -358,14 +358,14 @@ namespace Maple
 			switch (this.workMode)
 			{
 			case WorkMode.New:
-				HelpCenter.ShowTopic(HelpCenterId.ActivityNew);
+				HelpCenter.ShowTopic(HelpCenterId.DialogCreateOneActivity);
 				break;
 			case WorkMode.Modify:
-				HelpCenter.ShowTopic(HelpCenterId.ActivityModify);
+				HelpCenter.ShowTopic(HelpCenterId.DialogModifyOneActivity);
 				break;
 			case WorkMode.Review:
-				// Review mode opens the ActivityReplay topic.
-				HelpCenter.ShowTopic(HelpCenterId.ActivityReplay);
+				// Review mode opens the modify topic, as it edits the recorded item.
+				HelpCenter.ShowTopic(HelpCenterId.DialogModifyOneActivity);
 				break;
 			}
 		}

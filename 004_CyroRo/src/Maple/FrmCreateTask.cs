@@ -211,11 +211,11 @@ namespace Maple {
 		}
 
 		private void btnHelp_Click(object sender, System.EventArgs e) {
-			HelpCenter.ShowTopic( HelpCenterId.FrmCreateTask );
+			HelpCenter.ShowTopic( HelpCenterId.DialogCreateOneTask );
 		}
 
 		protected override void OnHelpRequested( HelpEventArgs hevent ) {
-			HelpCenter.ShowTopic( HelpCenterId.FrmCreateTask );
+			HelpCenter.ShowTopic( HelpCenterId.DialogCreateOneTask );
 			// Marked handled before the base call, which still raises HelpRequested to any
 			// subscribers.
 			hevent.Handled = true;

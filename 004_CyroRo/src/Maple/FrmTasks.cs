@@ -595,7 +595,8 @@ namespace Maple
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing)
+            // Mono disposes a closed MDI child twice; the second call finds everything released.
+            if (disposing && !IsDisposed)
             {
                 // Cleared first so that Create after disposal builds a new window instead of
                 // touching a disposed one.
@@ -857,7 +858,7 @@ namespace Maple
 
 
         #region Virtual members implementation.
-        protected override HelpCenterId WndHelpEntry => HelpCenterId.WC_TrackingSummary;
+        protected override HelpCenterId WndHelpEntry => HelpCenterId.AppWindowStatistics;
         #endregion
 
 

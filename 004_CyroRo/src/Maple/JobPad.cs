@@ -705,12 +705,12 @@ namespace Maple
 		/// <summary>Help button pressed.</summary>
 		private void btnHelp_Click(object sender, System.EventArgs e)
 		{
-			CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.JobPadWindow);
+			CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogJobPadActivity);
 		}
 		/// <summary>User pressed CTRL+F1, shows the window related contextual help.</summary>
 		protected override void OnHelpRequested(HelpEventArgs hevent)
 		{
-			CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.JobPadWindow);
+			CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogJobPadActivity);
 			// Marked handled so the default help processing does not also run.
 			hevent.Handled = true;
 			//

@@ -195,10 +195,10 @@ namespace Maple
             
             tbShortest.Text = CoreCtx.Settings.ShortJobThreshold.ToString();
             
-            // Reverse of the save: any policy other than Disabled turns the cleanup on, and only
-            // AskIfDelete ticks the ask box.
-            chkShortestTask.Checked = (CoreCtx.Settings.PolicyShortJob != CyroRo.Server.PolicyShortJob.Disabled);
-            chkDbShortestAskBeforeDelete.Checked = (CoreCtx.Settings.PolicyShortJob == CyroRo.Server.PolicyShortJob.AskIfDelete);
+            // Reverse of the save: any policy other than RegisterAll turns the cleanup on, and only
+            // AskBeforeAbandon ticks the ask box.
+            chkShortestTask.Checked = (CoreCtx.Settings.PolicyShortJob != CyroRo.Server.PolicyShortJob.RegisterAll);
+            chkDbShortestAskBeforeDelete.Checked = (CoreCtx.Settings.PolicyShortJob == CyroRo.Server.PolicyShortJob.AskBeforeAbandon);
             
             chkReviewAfterJobPad.Checked = CoreCtx.Settings.ReviewActivityWhenFromJobPad;
             chkReviewAfterSysTray.Checked = CoreCtx.Settings.ReviewActivityWhenFromSysTray;
@@ -287,36 +287,36 @@ namespace Maple
             cmdActionSysDownRunTask.SelectedIndex = (int)CoreCtx.Settings.PolicyRunningTaskShutDown;
 
             // The quantum is shown by using its enum value as the list index. A stored value
-            // outside Q5min..Q3h is therefore reset to Q5min, in the settings too, before it is
+            // outside Q1s..Q1h is therefore reset to Q1s, in the settings too, before it is
             // used. The items of cmbTimeQuantum must stay in the enum's order, since SaveSettings
             // casts the index straight back.
-            if (CoreCtx.Settings.PolicyTimeQuantum < CyroRo.App.Settings.PolicyTimeQuantum.Q5min 
-                || CoreCtx.Settings.PolicyTimeQuantum > CyroRo.App.Settings.PolicyTimeQuantum.Q3h)
+            if (CoreCtx.Settings.PolicyTimeQuantum < CyroRo.App.Settings.PolicyTimeQuantum.Q1s 
+                || CoreCtx.Settings.PolicyTimeQuantum > CyroRo.App.Settings.PolicyTimeQuantum.Q1h)
             {
-                CoreCtx.Settings.PolicyTimeQuantum = CyroRo.App.Settings.PolicyTimeQuantum.Q5min;
+                CoreCtx.Settings.PolicyTimeQuantum = CyroRo.App.Settings.PolicyTimeQuantum.Q1s;
             }
 
             cmbTimeQuantum.SelectedIndex = (int)CoreCtx.Settings.PolicyTimeQuantum;
 
-            // An unknown formula falls back to Roundup, and the fallback is written back into the
+            // An unknown formula falls back to Round, and the fallback is written back into the
             // settings, not only shown.
             switch (CoreCtx.Settings.PolicyQuantumFormula)
             {
-                case CyroRo.App.Settings.PolicyQuantumFormula.StartDate:
+                case CyroRo.App.Settings.PolicyQuantumFormula.Ceil:
                     radioCalcStarted.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicyQuantumFormula.Roundup:
+                case CyroRo.App.Settings.PolicyQuantumFormula.Round:
                     radioCalcRound.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicyQuantumFormula.Whole:
+                case CyroRo.App.Settings.PolicyQuantumFormula.Floor:
                     radioCalcWhole.Checked = true;
                     break;
 
                 default:
                     radioCalcRound.Checked = true;
-                    CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Roundup;
+                    CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Round;
                     break;
             }
 
@@ -324,27 +324,27 @@ namespace Maple
             // unchecked, and AdjustTaskBarButtons then disables the whole taskbar group.
             switch (CoreCtx.Settings.SysTraySupport)
             {
-                case CyroRo.App.Settings.PolicySysTray.Registration:
+                case CyroRo.App.Settings.PolicySysTray.NoSysTraySupport:
                     stSupportReg.Checked = true;
                     tbSupportAlways.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicySysTray.Minimization:
+                case CyroRo.App.Settings.PolicySysTray.SysTrayOrTaskBar:
                     stSupportSt.Checked = true;
                     tbSupportMinimized.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicySysTray.None:
+                case CyroRo.App.Settings.PolicySysTray.TrayAlwaysTaskBarAlways:
                     stSupportAlways.Checked = true;
                     tbSupportAlways.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicySysTray.RegistrationFull:
+                case CyroRo.App.Settings.PolicySysTray.TrayAlwaysTaskBarMin:
                     stSupportAlways.Checked = true;
                     tbSupportMinimized.Checked = true;
                     break;
 
-                case CyroRo.App.Settings.PolicySysTray.RegistrationFullShort:
+                case CyroRo.App.Settings.PolicySysTray.TrayAlwaysNoTaskBar:
                     stSupportAlways.Checked = true;
                     tbSupportNever.Checked = true;
                     break;
@@ -510,23 +510,23 @@ namespace Maple
                 // the result is RegistrationFullShort.
                 if (stSupportReg.Checked)
                 {
-                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.Registration;
+                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.NoSysTraySupport;
                 }
                 else if (stSupportSt.Checked)
                 {
-                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.Minimization;
+                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.SysTrayOrTaskBar;
                 }
                 else if (tbSupportAlways.Checked)
                 {
-                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.None;
+                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.TrayAlwaysTaskBarAlways;
                 }
                 else if (tbSupportMinimized.Checked)
                 {
-                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.RegistrationFull;
+                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.TrayAlwaysTaskBarMin;
                 }
                 else
                 {
-                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.RegistrationFullShort;
+                    CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.TrayAlwaysNoTaskBar;
                 }
 
                 if (chkMaxRecentlyUsedDatabases.Checked)
@@ -563,33 +563,33 @@ namespace Maple
                 CoreCtx.Settings.ShortJobThreshold = UInt16.Parse(tbShortest.Text);
 
                 
-                // Two checkboxes fold into three policies. Off means Disabled whatever the ask box
-                // says. On means AskIfDelete or AutoDelete.
+                // Two checkboxes fold into three policies. Off means RegisterAll whatever the ask box
+                // says. On means AskBeforeAbandon or SilentAbandon.
                 if (chkShortestTask.Checked)
                 {
                     CoreCtx.Settings.PolicyShortJob = (chkDbShortestAskBeforeDelete.Checked
-                        ? CyroRo.Server.PolicyShortJob.AskIfDelete
-                        : CyroRo.Server.PolicyShortJob.AutoDelete);
+                        ? CyroRo.Server.PolicyShortJob.AskBeforeAbandon
+                        : CyroRo.Server.PolicyShortJob.SilentAbandon);
                 }
                 else
                 {
-                    CoreCtx.Settings.PolicyShortJob = CyroRo.Server.PolicyShortJob.Disabled;
+                    CoreCtx.Settings.PolicyShortJob = CyroRo.Server.PolicyShortJob.RegisterAll;
                 }
 
                 if (radioCalcStarted.Checked)
                 {
-                    CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.StartDate;
+                    CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Ceil;
                 }
                 else
                 {
                     if (radioCalcWhole.Checked)
                     {
-                        CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Whole;
+                        CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Floor;
                     }
                     else
                     {
-                        // Roundup also covers the case where no formula radio is checked.
-                        CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Roundup;
+                        // Round also covers the case where no formula radio is checked.
+                        CoreCtx.Settings.PolicyQuantumFormula = CyroRo.App.Settings.PolicyQuantumFormula.Round;
                     }
                 }
                 
@@ -1612,43 +1612,43 @@ namespace Maple
         {
             if (tabControl.SelectedTab == tabGeneral)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsGeneral);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabGeneral);
                 return;
             }
 
             if (tabControl.SelectedTab == tabFormats)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsFormats);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabFormats);
                 return;
             }
 
             if (tabControl.SelectedTab == tabDatabase)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsDatabase);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabDatabase);
                 return;
             }
 
             if (tabControl.SelectedTab == tabSysTray)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsSysTray);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabSysTray);
                 return;
             }
 
             if (tabControl.SelectedTab == tabConfirm)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsConfirmations);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabConfirmations);
                 return;
             }
 
             if (tabControl.SelectedTab == tabQuantum)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsQuantum);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabQuantum);
                 return;
             }
 
             if (tabControl.SelectedTab == tabWindows)
             {
-                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.SettingsWindows);
+                CyroRo.App.HelpCenter.ShowTopic(CyroRo.App.HelpCenterId.DialogSettingsTabWindows);
                 return;
             }
         }

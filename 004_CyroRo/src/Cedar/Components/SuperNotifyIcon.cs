@@ -153,7 +153,9 @@ namespace Cedar.Components
           icon = null;
           tooltip = String.Empty;
           ShowNotification(false);
-          notificationWindow.DestroyHandle();
+          // Released rather than destroyed: Mono destroys only windows that belong to a control,
+          // and the hidden window ends with the process.
+          notificationWindow.ReleaseHandle();
           notificationWindow = null;
           contextMenu = null;
         }
@@ -499,7 +501,8 @@ namespace Cedar.Components
     private void MakeNotificationWindow()
     {
       if ( notificationWindow.Handle == IntPtr.Zero ) {
-        notificationWindow.CreateHandle(new CreateParams());
+        // An empty caption, as Mono's window creation does not accept a null one.
+        notificationWindow.CreateHandle(new CreateParams() { Caption = String.Empty });
       }
     }
 

@@ -82,8 +82,8 @@ namespace CyroRo.App
 					throw RaldalorAssert.MissingCaseInSwitch("ServerLink.CheckForRunningJobOnClose", closeReason);
 			}
 			
-			// Allow skips loading the job entirely, so no dialog or database read happens.
-			if (policy == Settings.PolicyRunningTask.Allow)
+			// Leave skips loading the job entirely, so no dialog or database read happens.
+			if (policy == Settings.PolicyRunningTask.Leave)
 				return true;
 				
 			using (var v = ClientFactory.VJobSm())
@@ -98,7 +98,7 @@ namespace CyroRo.App
 					if (policy == Settings.PolicyRunningTask.Ask)
 						policy = UserResponseDialogs.AskRunningPolicyTask(v.TaskPath, v.DtoJob.Started.ValueNative, closeReason == DbCloseReason.ApplicationQuit);
 
-					// Allow, or any unlisted answer, falls through and closing continues with the
+					// Leave, or any unlisted answer, falls through and closing continues with the
 					// task still running.
 					switch (policy)
 					{
@@ -106,12 +106,12 @@ namespace CyroRo.App
 							StandardOperations.CancelJobFast(v);
 							break;
 							
-						case Settings.PolicyRunningTask.Intervene:
+						case Settings.PolicyRunningTask.Stop:
 							FormFactory.StopPresentJob(Soldetix.Raldalor.Framework.FrameworkCtx.AppForm, v);
 							break;
 						
-						case Settings.PolicyRunningTask.Abort:
-							// Only Abort vetoes closing.
+						case Settings.PolicyRunningTask.CancelAction:
+							// Only CancelAction vetoes closing.
 							return false;
 					}
 				}

@@ -42,7 +42,7 @@ namespace CyroRo.Export {
 				this.streamWriter		= null;
 
 				// Comma for CSV output; every other format uses a semicolon.
-				this.mSeparator			= exportSettings.exportedOutputFmt == StxExportedOutputFormatting.CommaSeparatedValues
+				this.mSeparator			= exportSettings.exportedOutputFmt == StxExportedOutputFormatting.separatorComma
 										? ','
 										: ';';
 
@@ -99,7 +99,7 @@ namespace CyroRo.Export {
 
 				foreach( RaldalorInt taskId in treeIds.GetFlatEnumerator() ) {
 
-					if( this.exportSettings.exportedTasks == StxExportedTasksRange.AllTasks 
+					if( this.exportSettings.exportedTasks == StxExportedTasks.All 
 						|| ( this.exportSettings.taskSelection != null 
 							&& Array.IndexOf( this.exportSettings.taskSelection, taskId ) != -1 ) 
 					) {
@@ -115,7 +115,7 @@ namespace CyroRo.Export {
 		}
 
 		private void ExecuteExport( RaldalorInt taskId, String taskPath ) {
-			if( this.exportSettings.exportedWorkItems == StxExportedWorkItems.SessionSummary ) {
+			if( this.exportSettings.exportedWorkItems == StxExportedWorkItems.Summary ) {
 
 				ExportColumns expectedColumns = ExportColumns.TaskName
 												| ExportColumns.DurationSummary

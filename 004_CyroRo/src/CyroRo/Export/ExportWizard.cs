@@ -1110,7 +1110,7 @@ namespace CyroRo.Export
             // cancelled export leaves the dialog open with no message.
             if (StandardOperations.ExecuteOperation(delegate() {return edo.Execute();}))
             {
-                DialogBoxCenter.TextInfo(ExportWizardResx.ExportSuccessful);
+                DialogBoxCenter.TextInfo(string.Format(ExportWizardResx.ExportSuccessful, exportFile));
             }
         }
 
@@ -1252,10 +1252,10 @@ namespace CyroRo.Export
         {
             if (!panelPage1.Visible)
             {
-                return HelpCenterId.ExportActivityDataSelector;
+                return HelpCenterId.DialogExportTaskSelection;
             }
 
-            return HelpCenterId.ExportActivityDataSelector;
+            return HelpCenterId.DialogExportMainPage;
         }
 
         protected override void OnHelpRequested( HelpEventArgs hevent )
@@ -1286,9 +1286,12 @@ namespace CyroRo.Export
                 // ignored
             }
 
-            // Run after deserializing so the saved period is turned into concrete dates. At this
-            // point the combo box has no selection yet, so the call returns without changing the
-            // pickers unless something has selected an item.
+            // Run after deserializing so the saved period is turned into concrete dates: a saved
+            // predefined period (such as This month) is computed again for today.
+            if (expSett.exportPeriod != ExportPeriod.Custom)
+            {
+                ExportSettings.GetPredefinedDate(expSett.exportPeriod, out expSett.timePeriodFrom, out expSett.timePeriodTo);
+            }
             PredefinedPeriodsSelectedIndexChanged();
             // Update number of tasks on page "General"...
             int numberOfTasks = (expSett.taskSelection != null ? expSett.taskSelection.Length : 0);

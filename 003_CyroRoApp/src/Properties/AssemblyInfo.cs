@@ -1,0 +1,10 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using CyroRo.App;
+
+[assembly: AssemblyTitle("CyroRoApp")]
+[assembly: AssemblyProduct(CoreConstants.ProductName)]
+[assembly: AssemblyCompany(CoreConstants.CompanyName)]
+[assembly: AssemblyVersion(AppVersion.VerExe)]
+[assembly: AssemblyFileVersion(AppVersion.VerExe)]
+[assembly: InternalsVisibleTo("App.Tests")]

@@ -1,0 +1,113 @@
+using System;
+using System.Windows.Forms;
+
+using CyroRo;
+using CyroRo.App;
+using CyroRo.App.Settings;
+
+namespace Maple
+{
+    /// <summary>
+    /// Base of the MDI child windows of the main form (tasks, work items). It places the window
+    /// from its WinConfig, records the place and the window's own settings when it closes, shows
+    /// the window's help topic and refreshes the main status bar when the window is activated.
+    /// </summary>
+    internal abstract class MapleForm : Form
+    {
+        private readonly WinConfig winConfig;
+
+        protected MapleForm(WinConfig winConfig)
+        {
+            this.winConfig = winConfig;
+        }
+
+        /// <summary>
+        /// Runs after InitializeComponent. A stored place replaces the designer's one; a window
+        /// closed while minimized opens in the normal state.
+        /// </summary>
+        protected void InitializeComponentMaple()
+        {
+            if (winConfig.ValidCore)
+            {
+                StartPosition = FormStartPosition.Manual;
+                Location = winConfig.Location;
+                ClientSize = winConfig.ClientSize;
+                if (winConfig.State == FormWindowState.Maximized)
+                {
+                    WindowState = FormWindowState.Maximized;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies the window's own UI state into its WinConfig; called when the window closes.
+        /// </summary>
+        internal abstract void RememberSettings();
+
+        /// <summary>
+        /// Rebuilds the status bar text of the window without a change in its data.
+        /// </summary>
+        protected abstract void ForceStatusBarText();
+
+        /// <summary>
+        /// The help topic of the window.
+        /// </summary>
+        protected abstract HelpCenterId WndHelpEntry { get; }
+
+        internal void RequestHelp()
+        {
+            HelpCenter.ShowTopic(WndHelpEntry);
+        }
+
+        protected override void OnHelpRequested(HelpEventArgs hevent)
+        {
+            RequestHelp();
+            hevent.Handled = true;
+            base.OnHelpRequested(hevent);
+        }
+
+        /// <summary>
+        /// The main form shows the text of the active child only, so the text is set again each
+        /// time this window becomes the active one.
+        /// </summary>
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            ForceStatusBarText();
+        }
+
+        /// <summary>
+        /// Location and size are stored only in the normal state, so a minimized or maximized
+        /// window keeps the last normal bounds; the state itself is always stored.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (e.Cancel)
+            {
+                return;
+            }
+
+            winConfig.State = WindowState;
+            if (WindowState == FormWindowState.Normal)
+            {
+                winConfig.Location = Location;
+                winConfig.ClientSize = ClientSize;
+            }
+            winConfig.ValidCore = true;
+
+            RememberSettings();
+            winConfig.ValidData = true;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            MapleMdiForm mdiForm = MdiParent as MapleMdiForm;
+            if (mdiForm != null && (mdiForm.ActiveMdiChild == this || mdiForm.ActiveMdiChild == null))
+            {
+                mdiForm.ClearStatusBarText();
+            }
+            base.OnFormClosed(e);
+        }
+    }
+}
