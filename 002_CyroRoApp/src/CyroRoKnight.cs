@@ -190,7 +190,15 @@ namespace CyroRo.App
     /// </summary>
     static void Launch(string webSite)
       {
-      System.Diagnostics.Process.Start(webSite); 
+      try
+        {
+        System.Diagnostics.Process.Start(webSite); 
+        }
+      catch (System.ComponentModel.Win32Exception)
+        {
+        // Mono 6.8 finds the desktop's xdg-open for a URL but never starts it; start it directly.
+        System.Diagnostics.Process.Start("xdg-open", webSite);
+        }
       }
     
     static string GetCyroRoWebSite()
