@@ -121,7 +121,7 @@ namespace App.Tests
             {
                 Assert.Null(program.GetData("unexpected"));
                 Assert.Equal(0, program.GetData("result"));
-                Assert.Equal("CyroRo Trial Beta <unregistered>", program.GetData("title"));
+                Assert.Equal("CyroRo Trial Beta <niezarejestrowana>", program.GetData("title"));
                 Assert.Equal(true, program.GetData("menus"));
                 Assert.Equal("pl", program.GetData("language"));
                 Assert.Equal(false, program.GetData("open"));

@@ -633,7 +633,7 @@ namespace CyroRo
             ignoreFirstSetVisibleCoreCall = true;
             var window = Window.FromHandle(Handle);
             window.GetTopLevelOwner()
-                .SetIcon(SetIconType.Big, Icon.Handle);
+                .SetIcon(SetIconType.ICON_BIG, Icon.Handle);
         }
 
         /// <summary>

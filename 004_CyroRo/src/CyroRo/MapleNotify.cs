@@ -111,15 +111,15 @@ namespace CyroRo {
 
 
       public void ShowBallonWarning(String title, String body) {
-         ShowBallon(title, body, NiifFlags.Warning);
+         ShowBallon(title, body, NiifFlags.NIIF_WARNING);
       }
 
       public void ShowBallonInformation(String title, String body) {
-         ShowBallon(title, body, NiifFlags.Information);
+         ShowBallon(title, body, NiifFlags.NIIF_INFO);
       }
 
       public void ShowBallonError(String title, String body) {
-         ShowBallon(title, body, NiifFlags.Error);
+         ShowBallon(title, body, NiifFlags.NIIF_ERROR);
       }
 
 

@@ -13,11 +13,6 @@ namespace Soldetix.Raldalor.Win32.Enums
         NIF_TIP     = 0x00000004,
         NIF_STATE   = 0x00000008,
         NIF_INFO    = 0x00000010,
-        NIF_GUID    = 0x00000020,
-
-        Message     = NIF_MESSAGE,
-        Icon        = NIF_ICON,
-        Tip         = NIF_TIP,
-        Info        = NIF_INFO
+        NIF_GUID    = 0x00000020
     }
 }

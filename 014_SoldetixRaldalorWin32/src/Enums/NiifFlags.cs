@@ -16,10 +16,6 @@ namespace Soldetix.Raldalor.Win32.Enums
         NIIF_ERROR      = 0x00000003,
         NIIF_ICON_MASK  = 0x0000000F,
 
-        NIIF_NOSOUND    = 0x00000010,
-
-        Information     = NIIF_INFO,
-        Warning         = NIIF_WARNING,
-        Error           = NIIF_ERROR
+        NIIF_NOSOUND    = 0x00000010
     }
 }

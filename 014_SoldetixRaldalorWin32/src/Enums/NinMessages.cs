@@ -8,12 +8,7 @@ namespace Soldetix.Raldalor.Win32.Enums
         NIN_BALLOONSHOW = 0x0402,
         NIN_BALLOONHIDE = 0x0403,
         NIN_BALLOONTIMEOUT = 0x0404,
-        NIN_BALLOONUSERCLICK = 0x0405,
-
-        BalloonShow = NIN_BALLOONSHOW,
-        BalloonHide = NIN_BALLOONHIDE,
-        BalloonTimeout = NIN_BALLOONTIMEOUT,
-        BalloonUserClick = NIN_BALLOONUSERCLICK
+        NIN_BALLOONUSERCLICK = 0x0405
 
     }
 }

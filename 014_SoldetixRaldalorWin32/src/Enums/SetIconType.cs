@@ -7,8 +7,6 @@ namespace Soldetix.Raldalor.Win32.Enums
     {
         ICON_SMALL = 0,
         ICON_BIG = 1,
-        ICON_SMALL2 = 2,
-
-        Big = ICON_BIG
+        ICON_SMALL2 = 2
     }
 }

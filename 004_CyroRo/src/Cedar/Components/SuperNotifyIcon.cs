@@ -372,11 +372,11 @@ namespace Cedar.Components
             break;
           default:
             switch ( (NinMessages)(int)msg.LParam ) {
-            case NinMessages.BalloonShow:
+            case NinMessages.NIN_BALLOONSHOW:
               break;
-            case NinMessages.BalloonHide:
-            case NinMessages.BalloonTimeout:
-            case NinMessages.BalloonUserClick:
+            case NinMessages.NIN_BALLOONHIDE:
+            case NinMessages.NIN_BALLOONTIMEOUT:
+            case NinMessages.NIN_BALLOONUSERCLICK:
               HandleBalloonHide(false);
               break;
             default:
@@ -476,7 +476,7 @@ namespace Cedar.Components
           nid.uTimeoutOrVersion = 18000;
 
           // http://msdn.microsoft.com/library/default.asp?url=/library/en-us/shellcc/platform/shell/reference/structures/notifyicondata.asp
-          nid.uFlags |= NifFlags.Info;
+          nid.uFlags |= NifFlags.NIF_INFO;
 
           ApplyNotification(true, ref nid);
           BalloonShowFlag = true;
@@ -534,18 +534,18 @@ namespace Cedar.Components
       nid.hwnd = notificationWindow.Handle;
       nid.uID = iconId;
       nid.uCallbackMessage = MsgCallback;
-      nid.uFlags = NifFlags.Message;
+      nid.uFlags = NifFlags.NIF_MESSAGE;
 
       if ( icon != null ) {
         nid.hIcon = icon.Handle;
-        nid.uFlags |= NifFlags.Icon;
+        nid.uFlags |= NifFlags.NIF_ICON;
       } else {
         nid.hIcon = IntPtr.Zero;
       }
 
       if ( tooltip != null && tooltip.Length != 0 ) {
         nid.szTip = tooltip;
-        nid.uFlags |= NifFlags.Tip;
+        nid.uFlags |= NifFlags.NIF_TIP;
       }
 
       return nid;
