@@ -25,6 +25,11 @@ namespace App.Tests
         /// <summary>Runs the program's Main with the arguments; the scenario answers its forms.</summary>
         private static AppDomain RunProgram(string scenario, params string[] args)
         {
+            return RunProgramOn(null, scenario, args);
+        }
+
+        private static AppDomain RunProgramOn(string database, string scenario, params string[] args)
+        {
             string folder = Path.GetDirectoryName(typeof(StartTests).Assembly.Location);
             AppDomainSetup setup = new AppDomainSetup {
                 ApplicationBase = folder,
@@ -32,6 +37,7 @@ namespace App.Tests
             };
             AppDomain domain = AppDomain.CreateDomain("CyroRoApp", null, setup);
             domain.SetData("scenario", scenario);
+            domain.SetData("database", database);
             Ui.RunSta(() => {
                 domain.DoCallBack(InstallScenario);
                 domain.SetData("result", domain.ExecuteAssembly(Path.Combine(folder, "CyroRoApp.exe"), args));
@@ -68,6 +74,32 @@ namespace App.Tests
                     Timer later = new Timer { Interval = 1000 };
                     later.Tick += (sender, e) => { later.Dispose(); main.Close(); };
                     later.Start();
+                    return true;
+                });
+            }
+            else if ((string)self.GetData("scenario") == "first run")
+            {
+                // Opens a new database and the tasks window, moves the window and exits.
+                ui.Then(form => {
+                    if (!(form is AppMainForm)) return false;
+                    CoreCtx.Settings.RestoreEnvironment = true;
+                    typeof(CyroRo.MapleMdiForm).GetMethod("NewBusinessLayerCore", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(form, new object[] { self.GetData("database") });
+                    FindItem(form.MainMenuStrip.Items, "tasksToolStripMenuItem").PerformClick();
+                    form.Location = new System.Drawing.Point(60, 40);
+                    form.Close();
+                    return true;
+                });
+            }
+            else if ((string)self.GetData("scenario") == "next run")
+            {
+                ui.Then(form => {
+                    Form main = form.MdiParent ?? form;
+                    if (!(main is AppMainForm)) return false;
+                    self.SetData("open", CoreCtx.ServerHost.IsOpen ? CoreCtx.ServerHost.Name : null);
+                    self.SetData("location", main.Location);
+                    self.SetData("tasks", main.MdiChildren.Any(f => f.Name == "FrmTasks" && f.Visible));
+                    main.Close();
                     return true;
                 });
             }
@@ -155,6 +187,29 @@ namespace App.Tests
             finally
             {
                 AppDomain.Unload(program);
+            }
+        }
+
+        [Fact]
+        public void NextStartReopensTheLastDatabaseAndRestoresTheWindows()
+        {
+            string database = Path.Combine(TestEnv.Home, "last.sdf");
+            try
+            {
+                AppDomain first = RunProgramOn(database, "first run");
+                Assert.Null(first.GetData("unexpected"));
+                AppDomain.Unload(first);
+
+                AppDomain next = RunProgramOn(database, "next run");
+                Assert.Null(next.GetData("unexpected"));
+                Assert.Equal(database, next.GetData("open"));
+                Assert.Equal(new System.Drawing.Point(60, 40), next.GetData("location"));
+                Assert.Equal(true, next.GetData("tasks"));
+                AppDomain.Unload(next);
+            }
+            finally
+            {
+                File.Delete(LocationManager.FileSettings);
             }
         }
     }

@@ -72,7 +72,7 @@ namespace UI.Tests
         }
 
         /// <summary>Opens the window on today's items, whatever filters it kept from before.</summary>
-        private static FrmActivityRec OpenWorkItems()
+        internal static FrmActivityRec OpenWorkItems()
         {
             Call(() => Main.CmdShowWorkitems());
             FrmActivityRec form = Call(() => Field<FrmActivityRec>(typeof(FrmActivityRec), "gSingleton"));

@@ -159,6 +159,49 @@ namespace UI.Tests
             Assert.True(Call(() => Field<RaldalorDate>(reminders, "nextTooLong").IsNull));
         }
 
+        /// <summary>
+        /// Edit > Settings: what OK saves takes effect at once in the recent list, the icon, the
+        /// reminders and the work items' quantum.
+        /// </summary>
+        [Fact]
+        public void ConfirmedSettingsTakeEffect()
+        {
+            NewDatabase();
+            NewDatabase();
+            RaldalorInt alpha = CreateTask("Alpha", RaldalorInt.Null);
+            Call(() => Assert.Null(CoreCtx.ServerHost.Logic.CreateWorkItem(alpha, DateTime.Today, DateTime.Today.AddMinutes(10), "")));
+            ListView list = Field<ListView>(JobTests.OpenWorkItems(), "lvActivities");
+            Call(() => CoreCtx.ServerHost.Logic.StartJob(alpha, "", new RxWorkItem()));
+            Assert.True(Call(() => Icon.Visible));
+
+            IAsyncResult settings = Post(() => Field<ToolStripMenuItem>(Main, "settingsToolStripMenuItem").PerformClick());
+            SettingsForm form = Dialog<SettingsForm>();
+            Call(() =>
+            {
+                Field<CheckBox>(form, "chkMaxRecentlyUsedDatabases").Checked = true;
+                Field<TextBox>(form, "tbMaxRecentDatabases").Text = "1";
+                Field<RadioButton>(form, "stSupportReg").Checked = true;
+                Field<CheckBox>(form, "chkRemindEveryMins").Checked = true;
+                Field<TextBox>(form, "txtRemindEveryMins").Text = "20";
+                Field<ComboBox>(form, "cmbTimeQuantum").SelectedIndex = (int)PolicyTimeQuantum.Q1h;
+                Field<Button>(form, "btnOk").PerformClick();
+            });
+            End(settings);
+
+            ToolStripMenuItem recent = Call(() => Field<ToolStripMenuItem>(Main, "mnFileRecent"));
+            Call(() => Run(Main, "mnFileRecent_Popup", recent, EventArgs.Empty));
+            Assert.Equal(1, Call(() => recent.DropDownItems.Count));
+            Assert.False(Call(() => Icon.Visible));
+            NotificationManager reminders = Call(() => Field<NotificationManager>(Main, "notifyManager"));
+            Assert.InRange(Call(() => Field<RaldalorDate>(reminders, "nextEveryMins").ValueNative), DateTime.Now.AddMinutes(19), DateTime.Now.AddMinutes(20));
+            Program.WaitFor(() => Call(() => list.Items[0].SubItems[3].Text) == "01:00:00");
+            Call(() =>
+            {
+                CoreCtx.Settings.MaxRecentDatabases = SettingsCenter.DefaultMaxRecentDatabases;
+                CoreCtx.Settings.PolicyTimeQuantum = PolicyTimeQuantum.Q1s;
+            });
+        }
+
         [Fact]
         public void ViewAndWindowMenusToggleBarsAndArrangeWindows()
         {

@@ -28,6 +28,10 @@ namespace Maple {
 		private System.Windows.Forms.Button btnHelp;
 		private RaldalorInt						parentTaskId;
 		private System.Windows.Forms.CheckBox chkContainer;
+		/// <summary>
+		/// The task FrmTaskInfo edits; null while a new task is created.
+		/// </summary>
+		private CyroRo.Server.DtoTask			editedTask;
 
 		public FrmCreateTask() {
 			InitializeComponent();
@@ -55,6 +59,18 @@ namespace Maple {
 			this.parentTaskId	= ptId;
 
 			this.chkQuickLink.Checked	= true;
+			this.OnContainerChanged();
+		}
+
+		/// <summary>
+		/// Fills the fields from an existing task for FrmTaskInfo, whose Save updates that task.
+		/// </summary>
+		protected void SetupData( CyroRo.Server.DtoTask task ) {
+			this.editedTask				= task;
+			this.tbName.Text			= task.Name.ValueNative;
+			this.tbDescription.Text		= task.Description.IsNotNull ? task.Description.ValueNative : string.Empty;
+			this.chkContainer.Checked	= task.IsContainer.IsNotNull && task.IsContainer.ValueNative;
+			this.chkQuickLink.Checked	= task.IsPinned.IsNotNull && task.IsPinned.ValueNative;
 			this.OnContainerChanged();
 		}
 
@@ -202,6 +218,14 @@ namespace Maple {
 				return;
 			}
 
+			if( this.editedTask != null ) {
+				if( StandardOperations.UpdateTask( this.editedTask.Id, tbName.Text, tbDescription.Text
+										, this.chkContainer.Checked, this.chkQuickLink.Checked ) ) {
+					this.Close();
+				}
+				return;
+			}
+
 			// The dialog closes only when CreateTask reports success; otherwise it stays open with
 			// its input kept.
 			if( StandardOperations.CreateTask( this.parentTaskId, tbName.Text, tbDescription.Text
@@ -211,11 +235,11 @@ namespace Maple {
 		}
 
 		private void btnHelp_Click(object sender, System.EventArgs e) {
-			HelpCenter.ShowTopic( HelpCenterId.DialogCreateOneTask );
+			HelpCenter.ShowTopic( this.editedTask != null ? HelpCenterId.DialogModifyOneTask : HelpCenterId.DialogCreateOneTask );
 		}
 
 		protected override void OnHelpRequested( HelpEventArgs hevent ) {
-			HelpCenter.ShowTopic( HelpCenterId.DialogCreateOneTask );
+			HelpCenter.ShowTopic( this.editedTask != null ? HelpCenterId.DialogModifyOneTask : HelpCenterId.DialogCreateOneTask );
 			// Marked handled before the base call, which still raises HelpRequested to any
 			// subscribers.
 			hevent.Handled = true;

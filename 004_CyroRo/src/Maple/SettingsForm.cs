@@ -505,9 +505,9 @@ namespace Maple
                 CoreCtx.Settings.CreateTimeOnStatusStatistics = chkCreationTimeSummary.Checked;
 
                 // The two radio groups fold into one PolicySysTray value. The tray group decides
-                // first. Only when stSupportAlways is chosen does the taskbar group pick None,
-                // RegistrationFull or RegistrationFullShort. With no radio checked in either group
-                // the result is RegistrationFullShort.
+                // first. Only when stSupportAlways is chosen does the taskbar group pick
+                // TrayAlwaysTaskBarAlways, TrayAlwaysTaskBarMin or TrayAlwaysNoTaskBar. With no radio
+                // checked in either group the result is TrayAlwaysNoTaskBar.
                 if (stSupportReg.Checked)
                 {
                     CoreCtx.Settings.SysTraySupport = CyroRo.App.Settings.PolicySysTray.NoSysTraySupport;

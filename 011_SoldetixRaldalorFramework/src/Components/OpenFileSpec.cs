@@ -12,21 +12,7 @@ namespace Soldetix.Raldalor.Framework.Components {
 	/// </summary>
 	public class OpenFileSpec
 		: LocalizableComponent {
-		private IContainer components;
-
 		public OpenFileSpec() {
-			InitializeComponent();
-			SetDefaultValues();
-		}
-
-		public OpenFileSpec(IContainer container) {
-			// Registering with the container ties this component's disposal to its owner.
-			container.Add(this as IComponent);
-			InitializeComponent();
-			SetDefaultValues();
-		}
-
-		private void SetDefaultValues() {
 			DefaultExt = string.Empty;
 			Title = string.Empty;
 			Filter = string.Empty;
@@ -57,16 +43,5 @@ namespace Soldetix.Raldalor.Framework.Components {
 		[Localizable(false)]
 		[Description("Flag whether the chosen file must exists")]
 		public Boolean CheckFileExists { get; set; }
-
-		protected override void Dispose(Boolean disposing) {
-			if (disposing && (components != null)) {
-				components.Dispose();
-			}
-			base.Dispose(disposing);
-		}
-
-		private void InitializeComponent() {
-			components = new Container();
-		}
 	}
 }

@@ -12,10 +12,6 @@ namespace Soldetix.Raldalor.Framework.Components {
 	public class TextTranslator
 		: LocalizableComponent {
 
-		public TextTranslator() {
-			ResText = string.Empty;
-		}
-
 		public TextTranslator(IContainer container) {
 			// Registering with the container ties this component's disposal to its owner.
 			container.Add(this as IComponent);

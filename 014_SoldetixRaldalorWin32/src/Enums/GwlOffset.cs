@@ -5,7 +5,5 @@ namespace Soldetix.Raldalor.Win32.Enums
     /// </summary>
     public enum GwlOffset : int
     {
-        GWL_STYLE = -16,
-        GWL_EXSTYLE = -20
     }
 }
