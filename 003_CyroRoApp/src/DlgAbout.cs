@@ -96,10 +96,10 @@ namespace CyroRo.App {
         if (msg.WParam.ToInt32() == WM_LBUTTONDOWN) {
 
           // Get the mouse pos.
-          System.Drawing.Point popupCursorP = new System.Drawing.Point(Win32Utils.LOWORD(msg.LParam), Win32Utils.HIWORD(msg.LParam));
-          // LParam holds form client coordinates, so the point is converted to screen coordinates
-          // to compare with the link's screen rectangle. A click on the link falls through so
-          // LinkClicked can fire.
+          System.Drawing.Point popupCursorP = PointToClient(MousePosition);
+          // The cursor is taken in form client coordinates (under Mono, LParam holds those of the
+          // clicked child), then converted to screen coordinates to compare with the link's screen
+          // rectangle. A click on the link falls through so LinkClicked can fire.
           if (!cyroroSiteLink.RectangleToScreen(cyroroSiteLink.ClientRectangle).Contains(PointToScreen(popupCursorP))) {
             // Close the popup.
             this.Close();

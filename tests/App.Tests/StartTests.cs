@@ -79,15 +79,17 @@ namespace App.Tests
             }
             else if ((string)self.GetData("scenario") == "first run")
             {
-                // Opens a new database and the tasks window, moves the window and exits.
+                // Opens a new database and the tasks window, moves the window and exits from the
+                // notification area's menu.
                 ui.Then(form => {
                     if (!(form is AppMainForm)) return false;
                     CoreCtx.Settings.RestoreEnvironment = true;
-                    typeof(CyroRo.MapleMdiForm).GetMethod("NewBusinessLayerCore", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(form, new object[] { self.GetData("database") });
+                    BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+                    typeof(CyroRo.MapleMdiForm).GetMethod("NewBusinessLayerCore", own).Invoke(form, new object[] { self.GetData("database") });
                     FindItem(form.MainMenuStrip.Items, "tasksToolStripMenuItem").PerformClick();
                     form.Location = new System.Drawing.Point(60, 40);
-                    form.Close();
+                    object tray = typeof(CyroRo.MapleMdiForm).GetField("sysTrayNtf", own).GetValue(form);
+                    ((MenuItem)tray.GetType().GetField("miExitCyroRo", own).GetValue(tray)).PerformClick();
                     return true;
                 });
             }
@@ -191,7 +193,7 @@ namespace App.Tests
         }
 
         [Fact]
-        public void NextStartReopensTheLastDatabaseAndRestoresTheWindows()
+        public void ExitFromTheTrayThenNextStartReopensTheLastDatabaseAndWindows()
         {
             string database = Path.Combine(TestEnv.Home, "last.sdf");
             try
