@@ -122,6 +122,11 @@ namespace Soldetix.Raldalor.Framework.Forms {
 			if (String.IsNullOrEmpty(lblMessage.Text) && detailRows.Count == 0) {
 				throw ExceptionFactory.InfoDialog_NoInformation("InformationDialog.ExecuteDialog");
 			}
+			// %0, %1, ... in the message stand for the detail values in the order they were added;
+			// the highest first, so that %1 does not take the start of %10.
+			for (Int32 i = detailRows.Count - 1; i >= 0; i--) {
+				lblMessage.Text = lblMessage.Text.Replace("%" + i, detailRows[i][1].Text);
+			}
 			pbIcon.Image = Icon.FromHandle(LibUserEx.LoadIcon(icon)).ToBitmap();
 			LayoutDialog();
 			DialogBoxCenter.CenteredDialog(this);
