@@ -215,6 +215,10 @@ namespace UI.Tests
             // Delete asks first; "don't delete" keeps the task, "delete" removes it.
             Call(() => tree.SelectedNode = Node(tree, "Programming"));
             IAsyncResult delete = Post(() => MenuItem(form, "deleteTaskToolStripMenuItem").PerformClick());
+            // The question names the task where its text says %0.
+            string question = Call(() => Field<Label>(Dialog<InformationDialog>(), "lblMessage").Text);
+            Assert.Contains("Programming", question);
+            Assert.DoesNotContain("%0", question);
             Answer<InformationDialog>(Questions.GetString("BtnDontDelete"));
             End(delete);
             Assert.Equal(2, Tasks().Length);
@@ -239,6 +243,9 @@ namespace UI.Tests
                 Tree(form).SelectedNode = node.Nodes[0];
                 form.Location = new System.Drawing.Point(40, 30);
             });
+            // Closed while minimized, it comes back in its last normal place and size.
+            System.Drawing.Size size = Call(() => form.ClientSize);
+            Call(() => form.WindowState = FormWindowState.Minimized);
             Call(() => FrmTasks.CloseWnd());
             Assert.True(Call(() => CoreCtx.Settings.WinCfgStatistics.ValidCore && CoreCtx.Settings.WinCfgStatistics.ValidData));
 
@@ -246,6 +253,7 @@ namespace UI.Tests
             Assert.Equal("Coding", Call(() => Tree(form).SelectedNode.Text));
             Assert.True(Call(() => Node(Tree(form), "Project").IsExpanded));
             Assert.Equal(new System.Drawing.Point(40, 30), Call(() => form.Location));
+            Assert.Equal(size, Call(() => form.ClientSize));
         }
 
         [Fact]
@@ -255,9 +263,13 @@ namespace UI.Tests
             RaldalorInt first = CreateTask("First", RaldalorInt.Null);
             RaldalorInt second = CreateTask("Second", RaldalorInt.Null);
             Call(() => CoreCtx.Settings.PolicyCancelJob = PolicyCancelJob.NeverAsk);
+            Call(() => CoreCtx.Settings.WinCfgJobPad.ValidCore = false);
             Call(() => Main.CmdShowTaskController());
             JobPad pad = Call(() => Field<JobPad>(typeof(JobPad), "SelfPtr"));
             Assert.True(Call(() => pad.Visible));
+            // With no place stored, the regular window opens centred in the main window.
+            Assert.Equal(Call(() => new System.Drawing.Point((Main.ClientSize.Width - pad.Width) / 2,
+                (Main.ClientSize.Height - pad.Height) / 2)), Call(() => pad.Location));
 
             // Start another from the pinned combo, with a comment.
             Call(() =>
@@ -294,6 +306,14 @@ namespace UI.Tests
             Call(() => review.Close());
             End(stopEdit);
             Assert.Equal(2, WorkItems().Length);
+
+            // The toolbar button follows the pad, as a tool window too, when the database closes.
+            ToolStripButton button = Field<ToolStripButton>(Main, "tbbJobPad");
+            Call(() => CoreCtx.Settings.WindowJobPadRegular = false);
+            Assert.True(Call(() => button.Checked));
+            Call(() => Main.CloseAllWindows());
+            Assert.False(Call(() => button.Checked));
+            Call(() => CoreCtx.Settings.WindowJobPadRegular = true);
         }
 
         [Fact]

@@ -602,6 +602,8 @@ namespace Maple
 				// through instead of hiding.
 				forcedClosing = true;
 				this.Close();
+				// A closed tool window raises no VisibleChanged, so the button is released here.
+				mTbbButton.Checked = false;
 			}
 			finally
 			{

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 using CyroRo;
@@ -15,6 +16,8 @@ namespace Maple
     internal abstract class MapleForm : Form
     {
         private readonly WinConfig winConfig;
+        private Point normalLocation;
+        private Size normalClientSize;
 
         protected MapleForm(WinConfig winConfig)
         {
@@ -77,8 +80,8 @@ namespace Maple
         }
 
         /// <summary>
-        /// Location and size are stored only in the normal state, so a minimized or maximized
-        /// window keeps the last normal bounds; the state itself is always stored.
+        /// The last normal location and size are stored, so a minimized or maximized window
+        /// comes back in its last normal bounds; the state itself is always stored.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
@@ -89,15 +92,36 @@ namespace Maple
             }
 
             winConfig.State = WindowState;
-            if (WindowState == FormWindowState.Normal)
-            {
-                winConfig.Location = Location;
-                winConfig.ClientSize = ClientSize;
-            }
+            winConfig.Location = normalLocation;
+            winConfig.ClientSize = normalClientSize;
             winConfig.ValidCore = true;
 
             RememberSettings();
             winConfig.ValidData = true;
+        }
+
+        protected override void OnMove(EventArgs e)
+        {
+            base.OnMove(e);
+            KeepNormalPlace();
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            KeepNormalPlace();
+        }
+
+        /// <summary>
+        /// Follows the place while the window is in the normal state, for OnFormClosing.
+        /// </summary>
+        private void KeepNormalPlace()
+        {
+            if (WindowState == FormWindowState.Normal)
+            {
+                normalLocation = Location;
+                normalClientSize = ClientSize;
+            }
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
