@@ -226,11 +226,12 @@ namespace UI.Tests
             Call(() => Field<ToolStripMenuItem>(Main, "tileHorizontallyToolStripMenuItem").PerformClick());
             Assert.True(Call(() => children[0].Left == children[1].Left && children[0].Top != children[1].Top));
 
-            // The main window's place is kept as its client size, which is what is restored.
+            // The main window's place is kept as its size (in the ClientSize field), which is what
+            // is restored.
             Call(() =>
             {
                 Main.WindowState = FormWindowState.Normal;
-                Main.ClientSize = new System.Drawing.Size(760, 520);
+                Main.Size = new System.Drawing.Size(760, 520);
             });
             Assert.Equal(new System.Drawing.Size(760, 520), Call(() => CoreCtx.Settings.WinCfgMain.ClientSize));
         }

@@ -478,7 +478,7 @@ namespace CyroRo
             if (WindowState == FormWindowState.Normal)
             {
                 CoreCtx.Settings.WinCfgMain.Location = Location;
-                CoreCtx.Settings.WinCfgMain.ClientSize = ClientSize;
+                CoreCtx.Settings.WinCfgMain.ClientSize = Size;
             }
             CoreCtx.Settings.WinCfgMain.ValidCore = true;
         }

@@ -37,7 +37,7 @@ namespace CyroRo
       // seeds the state restored on open.
       if ( CoreCtx.Settings.WinCfgMain.ValidCore ) {
         controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
-        controlledForm.ClientSize = CoreCtx.Settings.WinCfgMain.ClientSize;
+        controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
         controlledForm.StartPosition = FormStartPosition.Manual;
         lastFormState = CoreCtx.Settings.WinCfgMain.State;
       }
@@ -58,7 +58,7 @@ namespace CyroRo
           controlledForm.WindowState = CoreCtx.Settings.WinCfgMain.State;
         } else {
           controlledForm.Location = CoreCtx.Settings.WinCfgMain.Location;
-          controlledForm.ClientSize = CoreCtx.Settings.WinCfgMain.ClientSize;
+          controlledForm.Size = CoreCtx.Settings.WinCfgMain.ClientSize;
         }
       }
     }
