@@ -410,18 +410,25 @@ namespace UI.Tests
             Assert.Equal(TimeSpan.FromMinutes(20), item.Finished.ValueNative - item.Started.ValueNative);
             Program.WaitFor(() => Call(() => list.Items.Count) == 1);
 
-            // Modify the selected item.
+            // Modify the selected item: an hour typed in its box and the seconds arrow lengthen it
+            // by exactly that.
             Call(() => list.Items[0].Selected = true);
             IAsyncResult modify = Post(() => MenuItem(form, "modifyWorkItemToolStripMenuItem1").PerformClick());
             dlg = Dialog<FrmCreateChangeActivity>();
             Assert.Equal("Modify work item", Call(() => dlg.Text));
             Call(() =>
             {
+                NumericUpDown hours = Field<NumericUpDown>(dlg, "tbDurHours");
+                hours.Focus();
+                hours.Controls.OfType<TextBox>().Single().Text = "1";
+                Field<TextBox>(dlg, "tbDescription").Focus();
+                Field<NumericUpDown>(dlg, "tbDurSeconds").UpButton();
                 Field<TextBox>(dlg, "tbDescription").Text = "changed";
                 Field<Button>(dlg, "btnOk").PerformClick();
             });
             End(modify);
             Assert.Equal("changed", WorkItems().Single().Description.ValueNative);
+            Assert.Equal(new TimeSpan(1, 20, 1), WorkItems().Single().Finished.ValueNative - WorkItems().Single().Started.ValueNative);
 
             // Duplicate makes a second item of the same task and times.
             Call(() => list.Items[0].Selected = true);

@@ -595,16 +595,19 @@ namespace Maple
 
 		private void tbDurHours_Validated(object sender, EventArgs e)
 		{
+			SetSpinnerText(this.tbDurHours, this.tbDurHours.Text);
 			CalculateEnd();
 		}
 
 		private void tbDurMinutes_Validated(object sender, EventArgs e)
 		{
+			SetSpinnerText(this.tbDurMinutes, this.tbDurMinutes.Text);
 			CalculateEnd();
 		}
 
 		private void tbDurSeconds_Validated(object sender, EventArgs e)
 		{
+			SetSpinnerText(this.tbDurSeconds, this.tbDurSeconds.Text);
 			CalculateEnd();
 		}
 
@@ -682,11 +685,11 @@ namespace Maple
 					// the guard is still set, so their change events never move the end.
 					this.ManageOkButton();
 
-					this.tbDurSeconds.Text = ts.Seconds.ToString();
-					this.tbDurMinutes.Text = ts.Minutes.ToString();
+					SetSpinnerText(this.tbDurSeconds, ts.Seconds.ToString());
+					SetSpinnerText(this.tbDurMinutes, ts.Minutes.ToString());
 					// Days fold into hours: 1 day 3 h shows as 27. The hours spinner allows up to
 					// 100000.
-					this.tbDurHours.Text = (ts.Hours + 24 * ts.Days).ToString();
+					SetSpinnerText(this.tbDurHours, (ts.Hours + 24 * ts.Days).ToString());
 				}
 				finally
 				{
@@ -718,6 +721,18 @@ namespace Maple
 					+  (int) this.tbDurSeconds.Value
 				);
 			return ts;
+		}
+
+		/// <summary>
+		/// Writes a duration spinner's text so that it reaches Value. Mono's NumericUpDown parses
+		/// its text into Value only after a change it takes for an edit, and it misses the first
+		/// change after it has rewritten its own text unchanged. An empty text first makes the
+		/// wanted text such an edit, so the control parses and clamps it into Value at once.
+		/// </summary>
+		private static void SetSpinnerText(NumericUpDown spinner, string text)
+		{
+			spinner.Text = string.Empty;
+			spinner.Text = text;
 		}
 
 		private void SetStart(DateTime dt)
