@@ -10,15 +10,16 @@ namespace CyroRo.App
   internal sealed class ExLocal
   {
     /// <summary>
-    /// Each factory returns the exception, so callers write "throw ExLocal.X(...)".
+    /// Each factory throws itself; the Exception return type lets callers write "throw
+    /// ExLocal.X(...)".
     /// </summary>
     internal static Exception Factory_NoLogic(string callerName)
     {
-      return new ApplicationException(string.Format(ExLocalRes.Factory_NoLogic, callerName));
+      throw new ApplicationException(string.Format(ExLocalRes.Factory_NoLogic, callerName));
     }
     internal static Exception Factory_Disposed(string callerName)
     {
-      return new ApplicationException(string.Format(ExLocalRes.Factory_Disposed, callerName));
+      throw new ApplicationException(string.Format(ExLocalRes.Factory_Disposed, callerName));
     }
 
     /// <summary>
@@ -26,16 +27,16 @@ namespace CyroRo.App
     /// </summary>
     internal static Exception TaskTreeView_MissingNode(RaldalorInt taskId)
     {
-      return new ApplicationException(string.Format(ExLocalRes.TaskTreeView_MissingNode, taskId));
+      throw new ApplicationException(string.Format(ExLocalRes.TaskTreeView_MissingNode, taskId));
     }
     internal static Exception TaskTreeView_NoDeletingNodeInMapper(RaldalorInt taskId)
     {
-      return new ApplicationException(string.Format(ExLocalRes.TaskTreeView_NoDeletingNodeInMapper, taskId));
+      throw new ApplicationException(string.Format(ExLocalRes.TaskTreeView_NoDeletingNodeInMapper, taskId));
     }
 
     internal static Exception AdapterStatistics_ControlsNotInitialized()
     {
-      return new ApplicationException(ExLocalRes.AdapterStatistics_ControlsNotInitialized);
+      throw new ApplicationException(ExLocalRes.AdapterStatistics_ControlsNotInitialized);
     }
   }
 }

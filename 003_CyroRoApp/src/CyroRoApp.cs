@@ -69,8 +69,6 @@ namespace CyroRo.App {
     /// Handles the LicenseChanged event of the EventProvider.License.
     /// </summary>
     private void EP_License_LicenseChanged() {
-      // The application name is built from the license too.
-      this.SetAppName(this.GetProductName());
       // The license can change before the main form exists; in that case there is no title to
       // update.
       if (FrameworkCtx.AppForm != null) {

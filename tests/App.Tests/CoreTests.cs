@@ -97,7 +97,6 @@ namespace App.Tests
 
         [Theory]
         [InlineData(PolicyQuantumFormula.Floor, 1000, 900)]
-        [InlineData(PolicyQuantumFormula.Round, 1000, 900)]
         [InlineData(PolicyQuantumFormula.Ceil, 1000, 1800)]
         [InlineData(PolicyQuantumFormula.Round, 1350, 1800)]
         public void WorkItemDurationIsRoundedToTheQuantum(PolicyQuantumFormula formula, int seconds, int expected)

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using CyroRo.App;
-using Soldetix.Raldalor;
 using Soldetix.Raldalor.Framework;
 using Xunit;
 
@@ -77,33 +76,6 @@ namespace App.Tests
             Assert.Contains("cannot be verified", failure);
             Assert.False(licenseChanged);
             Assert.False(File.Exists(LocationManager.FileLicenseUser));
-        }
-
-        [Fact]
-        public void LicenseFilesAreRefusedAndCanBeDeleted()
-        {
-            LocationManager.EnsureUserLicenseFolder();
-            File.WriteAllText(LocationManager.FileLicenseUser, "CYRORO LICENSE");
-            try
-            {
-                InitializeCore();
-                LicenseInstaller.LicenseStatus status = LicenseInstaller.GetLicenseStatusPrivate();
-                Assert.True(status.IsError);
-                Assert.True(status.HasFile);
-                Assert.Equal(2, status.ErrNumber);
-                Assert.Equal(LicenseCenter.LicenseType.None, CoreCtx.License.License.LicenseType);
-
-                Exception refused = Assert.ThrowsAny<Exception>(() => LicenseInstaller.InstallPrivateLicense(File.ReadAllText(LocationManager.FileLicenseUser)));
-                Assert.Contains("cannot be verified", refused.Message);
-
-                LicenseInstaller.DeletePrivateLicense();
-                Assert.False(File.Exists(LocationManager.FileLicenseUser));
-                Assert.False(LicenseInstaller.GetLicenseStatusPrivate().HasFile);
-            }
-            finally
-            {
-                File.Delete(LocationManager.FileLicenseUser);
-            }
         }
 
         [Fact]

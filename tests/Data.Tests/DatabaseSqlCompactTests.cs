@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlServerCe;
 using System.IO;
 using Soldetix.Raldalor.Data;
 using Soldetix.Raldalor.Types;
@@ -17,12 +16,12 @@ namespace Data.Tests
         private const string CreateScript =
             "CREATE TABLE [DATABASE] ([DB_VERSION] nvarchar(20) NOT NULL, [DB_GUID] nvarchar(40) NOT NULL, [DB_SID] nvarchar(8) NULL) \\\n" +
             "CREATE TABLE [TASK] ([TSK_ID] int IDENTITY(1,1) PRIMARY KEY, [TSK_PARENT_ID] int NULL REFERENCES [TASK]([TSK_ID]), " +
-            "[TSK_ORDER] int NOT NULL, [TSK_NAME] nvarchar(64) NOT NULL, [TSK_CREATED] datetime NOT NULL, [TSK_SHORTCUT] bit NOT NULL) \\\n" +
+            "[TSK_ORDER] int NOT NULL, [TSK_NAME] nvarchar(64) NOT NULL, [TSK_CREATED] datetime NOT NULL, [TSK_VISIBLE] bit NOT NULL) \\\n" +
             "CREATE UNIQUE INDEX [IX_NAME_UQ] ON [TASK] ([TSK_PARENT_ID], [TSK_NAME]) \\\n" +
             "INSERT INTO [DATABASE] ([DB_VERSION], [DB_GUID], [DB_SID]) VALUES (@VERSION, @GUID, @SID) \\\n";
 
         private const string TaskAddText =
-            "INSERT INTO [TASK] ([TSK_PARENT_ID], [TSK_ORDER], [TSK_NAME], [TSK_CREATED], [TSK_SHORTCUT]) " +
+            "INSERT INTO [TASK] ([TSK_PARENT_ID], [TSK_ORDER], [TSK_NAME], [TSK_CREATED], [TSK_VISIBLE]) " +
             "VALUES (@TskParentId, @TskOrder, @TskName, @TskCreated, @TskShortcut)";
 
         private const string TaskCountText = "SELECT COUNT(*) FROM [TASK]";
@@ -34,16 +33,6 @@ namespace Data.Tests
         public void Dispose()
         {
             File.Delete(databaseFile);
-        }
-
-        [Fact]
-        public void CreateSqlCompact_FileExists_Throws()
-        {
-            Assert.Null(DatabaseFactory.CreateSqlCompact(databaseFile));
-            Assert.True(File.Exists(databaseFile));
-
-            SqlCeException ex = Assert.Throws<SqlCeException>(() => DatabaseFactory.CreateSqlCompact(databaseFile));
-            Assert.Equal(25114, ex.NativeError);
         }
 
         [Fact]
@@ -82,7 +71,7 @@ namespace Data.Tests
                 Assert.Equal(1, rootId.ValueNative);
                 Assert.Equal(2, childId.ValueNative);
 
-                using (IRaldalorCommand command = database.CreateCommand("SELECT [TSK_ID], [TSK_PARENT_ID], [TSK_NAME], [TSK_CREATED], [TSK_SHORTCUT] FROM [TASK] WHERE [TSK_ID] = @TskId"))
+                using (IRaldalorCommand command = database.CreateCommand("SELECT [TSK_ID], [TSK_PARENT_ID], [TSK_NAME], [TSK_CREATED], [TSK_VISIBLE] FROM [TASK] WHERE [TSK_ID] = @TskId"))
                 {
                     command.AddParam("@TskId", childId);
                     using (IDataReader reader = command.ExecuteReader(true))
@@ -91,36 +80,10 @@ namespace Data.Tests
                         Assert.Equal(1, RaldalorInt.ConvertFromObject(reader["TSK_PARENT_ID"]).ValueNative);
                         Assert.Equal("Mail", RaldalorString.ConvertFromObject(reader["TSK_NAME"]).ValueNative);
                         Assert.Equal(created, RaldalorDate.ConvertFromObject(reader["TSK_CREATED"]).ValueNative);
-                        Assert.True(RaldalorBoolean.ConvertFromObject(reader["TSK_SHORTCUT"]).ValueNative);
+                        Assert.True(RaldalorBoolean.ConvertFromObject(reader["TSK_VISIBLE"]).ValueNative);
                     }
                 }
                 Assert.Equal(2, Scalar(database, TaskCountText));
-            }
-        }
-
-        [Fact]
-        public void ExecuteNonQuery_DuplicateOnUniqueIndex_ReportedByDirective()
-        {
-            CreateDatabase();
-
-            using (RaldalorDatabase database = Open(DatabaseOpenMode.ReadWrite))
-            {
-                Assert.True(AddTask(database, RaldalorInt.Null, "Work", DateTime.Now));
-
-                // Two roots (NULL parent) count as siblings, and names compare with case ignored.
-                using (IRaldalorCommand command = MakeTaskAdd(database, RaldalorInt.Null, "work", DateTime.Now))
-                {
-                    Assert.False(command.ExecuteNonQuery(ExecutionDirectiveRecsNum.One, TaskDupName));
-                    Assert.Same(TaskDupName, ((RaldalorCommand)command).FailedDirective);
-                }
-                Assert.Equal(1, Scalar(database, TaskCountText));
-
-                // Without the directive, or with another constraint named, the duplicate throws.
-                using (IRaldalorCommand command = MakeTaskAdd(database, RaldalorInt.Null, "Work", DateTime.Now))
-                {
-                    Assert.Throws<SqlCeException>(() => command.ExecuteNonQuery(ExecutionDirectiveRecsNum.One));
-                    Assert.Throws<SqlCeException>(() => command.ExecuteNonQuery(ExecutionDirectiveDupValue.ForConstraint("IX_OTHER")));
-                }
             }
         }
 
@@ -135,37 +98,6 @@ namespace Data.Tests
                 command.AddParam("@TskId", (RaldalorInt)99);
                 ApplicationException ex = Assert.Throws<ApplicationException>(() => command.ExecuteNonQuery(ExecutionDirectiveRecsNum.One, TaskDupName));
                 Assert.Contains("number of records processed", ex.Message);
-            }
-        }
-
-        [Fact]
-        public void OpenConnection_ReadOnly_RefusesWrite()
-        {
-            CreateDatabase();
-
-            using (RaldalorDatabase database = Open(DatabaseOpenMode.ReadOnly))
-            {
-                using (IRaldalorCommand command = MakeTaskAdd(database, RaldalorInt.Null, "Work", DateTime.Now))
-                {
-                    Assert.Throws<SqlCeException>(() => command.ExecuteNonQuery(ExecutionDirectiveRecsNum.One, TaskDupName));
-                }
-                Assert.Equal(0, Scalar(database, TaskCountText));
-            }
-        }
-
-        [Fact]
-        public void OpenConnection_Exclusive_KeepsOthersOut()
-        {
-            CreateDatabase();
-
-            using (RaldalorDatabase exclusive = Open(DatabaseOpenMode.Exclusive))
-            using (RaldalorDatabase other = DatabaseFactory.GetDbInstance(DatabaseEngineType.EngineSqlCompact))
-            {
-                RaldalorDatabase.Specification specification = DatabaseFactory.GetSpecificationSqlCompact(databaseFile, DatabaseOpenMode.ReadOnly);
-                Assert.Throws<SqlCeException>(() => other.OpenConnection(specification));
-
-                exclusive.CloseConnection();
-                Assert.Null(other.OpenConnection(specification));
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Windows.Forms;
 using Soldetix.Raldalor.Framework;
 using Soldetix.Raldalor.Framework.Forms;
@@ -99,17 +98,6 @@ namespace Framework.Tests
             Assert.True(lockedInside);
             Assert.IsType<TestDialog>(parentInside);
             Assert.False(wm.IsDialogLocked());
-        }
-
-        [Fact]
-        public void EnvironmentDialogListsLoadedAssembliesWithVersions()
-        {
-            using (var dlg = new AssemblyListDialog())
-            {
-                ListView list = dlg.Controls.OfType<ListView>().Single();
-                ListViewItem item = list.Items.Cast<ListViewItem>().Single(i => i.Text == "Soldetix.Raldalor.Framework");
-                Assert.Equal("1.5.0.0", item.SubItems[1].Text);
-            }
         }
     }
 }

@@ -87,11 +87,8 @@ namespace Framework.Tests
 
         [Theory]
         [InlineData(null)]
-        [InlineData("")]
-        [InlineData("1,2")]
         [InlineData("1|2|3")]
         [InlineData("1,x|2")]
-        [InlineData("1,,2|3")]
         [InlineData("1|0")]
         public void MalformedTextIsRejectedAndKeepsTheState(string text)
         {

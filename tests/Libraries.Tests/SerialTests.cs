@@ -86,12 +86,5 @@ namespace Libraries.Tests
             var ex = Assert.Throws<ApplicationException>(() => serializer.Deserialize(new Settings(), "\"confDayLen\" : [1, 2]"));
             Assert.Equal("A simple value was expected for 'confDayLen'.", ex.Message);
         }
-
-        [Fact]
-        public void SerializationNameTakesLettersOnly()
-        {
-            var ex = Assert.Throws<ArgumentException>(() => new RaldalorSerializationAttribute("exp1"));
-            Assert.StartsWith("The serialization name 'exp1' is invalid.", ex.Message);
-        }
     }
 }

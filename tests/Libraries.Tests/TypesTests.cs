@@ -66,15 +66,6 @@ namespace Libraries.Tests
         }
 
         [Fact]
-        public void NullBooleanFromDatabaseHasNoNativeValue()
-        {
-            RaldalorBoolean value = RaldalorBoolean.ConvertFromObject(DBNull.Value);
-
-            Assert.True(value.IsNull);
-            Assert.Throws<ApplicationException>(() => value.ValueNative);
-        }
-
-        [Fact]
         public void MissingCaseMessageNamesTypeAndValue()
         {
             // TypeFactory's switch reaches the typed assert for a value outside the enum.

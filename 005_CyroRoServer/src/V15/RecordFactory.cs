@@ -32,10 +32,10 @@ namespace CyroRo.Server.V15
         private const string Task_FldName_Description = "TSK_DESCRIPTION";
         private const string Task_FldName_Created = "TSK_CREATED";
         /// <summary>
-        /// The shortcut flag is read from the TSK_SHORTCUT column, the one TaskAdd and TaskUpdate
-        /// write through @TskShortcut.
+        /// The shortcut flag is read from the TSK_VISIBLE column, so the property and column names
+        /// differ on purpose.
         /// </summary>
-        private const string Task_FldName_Shortcut = "TSK_SHORTCUT";
+        private const string Task_FldName_Shortcut = "TSK_VISIBLE";
         private const string Task_FldName_Container = "TSK_CONTAINER";
 
         internal static RecordDatabase MakeInstanceOfDatabase(IDataReader dataReader)

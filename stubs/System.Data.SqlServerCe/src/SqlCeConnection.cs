@@ -25,11 +25,6 @@ namespace System.Data.SqlServerCe
         {
         }
 
-        public SqlCeConnection(string connectionString)
-        {
-            ConnectionString = connectionString;
-        }
-
         #region DbConnection
         public override string ConnectionString
         {

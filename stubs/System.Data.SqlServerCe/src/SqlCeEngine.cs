@@ -11,11 +11,6 @@ namespace System.Data.SqlServerCe
         {
         }
 
-        public SqlCeEngine(string connectionString)
-        {
-            LocalConnectionString = connectionString;
-        }
-
         /// <summary>
         /// "Data Source=file"; other keywords are ignored.
         /// </summary>
