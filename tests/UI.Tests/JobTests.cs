@@ -254,6 +254,15 @@ namespace UI.Tests
             Assert.True(Call(() => Node(Tree(form), "Project").IsExpanded));
             Assert.Equal(new System.Drawing.Point(40, 30), Call(() => form.Location));
             Assert.Equal(size, Call(() => form.ClientSize));
+
+            // Closed while maximized, it opens maximized and is restored to that place.
+            Call(() => form.WindowState = FormWindowState.Maximized);
+            Call(() => FrmTasks.CloseWnd());
+            form = OpenTasks();
+            Assert.Equal(FormWindowState.Maximized, Call(() => form.WindowState));
+            Call(() => form.WindowState = FormWindowState.Normal);
+            Assert.Equal(new System.Drawing.Point(40, 30), Call(() => form.Location));
+            Assert.Equal(size, Call(() => form.ClientSize));
         }
 
         [Fact]

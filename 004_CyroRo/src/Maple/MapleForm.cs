@@ -35,11 +35,20 @@ namespace Maple
                 StartPosition = FormStartPosition.Manual;
                 Location = winConfig.Location;
                 ClientSize = winConfig.ClientSize;
-                if (winConfig.State == FormWindowState.Maximized)
-                {
-                    WindowState = FormWindowState.Maximized;
-                }
             }
+        }
+
+        /// <summary>
+        /// A window closed while maximized is maximized again when it loads, once its MdiParent is
+        /// set, so that the stored place is the one it is restored to.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            if (winConfig.ValidCore && winConfig.State == FormWindowState.Maximized)
+            {
+                WindowState = FormWindowState.Maximized;
+            }
+            base.OnLoad(e);
         }
 
         /// <summary>
