@@ -154,6 +154,12 @@ namespace UI.Tests
             Assert.StartsWith("CyroRo reminder: It is past ", waiting[0]);
             Assert.StartsWith("CyroRo reminder: The task has been running for more than 60 minutes.\nTask: Alpha\nRunning for ", waiting[1]);
             Assert.True(Call(() => Field<bool>(Icon, "balloonShowFlag")));
+            // Once the first balloon times out, the next one shows and the last waits on.
+            Program.WaitFor(() => Call(() => Field<ICollection>(Icon, "balloonQueue").Count) < 2, 30000);
+            Assert.Equal(1, Call(() => Field<ICollection>(Icon, "balloonQueue").Count));
+            Assert.True(Call(() => Field<bool>(Icon, "balloonShowFlag")));
+            Assert.Contains(Call(() => Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.Text).ToArray()),
+                text => text.StartsWith("It is past "));
             // The every-N-minutes reminder comes again one interval later.
             Assert.True(Call(() => Field<RaldalorDate>(reminders, "nextEveryMins").ValueNative) > DateTime.Now.AddMinutes(14));
             Assert.True(Call(() => Field<RaldalorDate>(reminders, "nextTooLong").IsNull));

@@ -1,8 +1,9 @@
-// A stand-in for the Windows API under Mono on Linux; it is not the real shell32. Each icon that
-// Shell_NotifyIcon adds is a Windows Forms NotifyIcon with the icon, tooltip and balloon of the
-// NOTIFYICONDATA; the user's clicks on it and the balloon's events are posted to the icon's
-// window as its callback message (wParam the icon's id, lParam the mouse message or NIN_ code),
-// as the shell does.
+// A stand-in for the Windows API under Mono on Linux; it is not the real shell32. Each window and
+// id that Shell_NotifyIcon adds has one Windows Forms NotifyIcon with the icon, tooltip and
+// balloon of the NOTIFYICONDATA, shown while the icon is added and hidden once it is deleted (a
+// disposed NotifyIcon stays in the tray as a dead icon); the user's clicks on it and the
+// balloon's events are posted to the icon's window as its callback message (wParam the icon's
+// id, lParam the mouse message or NIN_ code), as the shell does.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -67,6 +68,12 @@ namespace Win32StandIn
 			internal IntPtr Window;
 			internal uint Id;
 			internal int CallbackMessage;
+			internal bool Added;
+			/// <summary>
+			/// Whether a balloon shows: Windows Forms reports a balloon's close again when the next
+			/// one takes its place, the shell only once.
+			/// </summary>
+			internal bool Balloon;
 		}
 
 		static readonly Dictionary<KeyValuePair<IntPtr, uint>, TrayIcon> icons = new Dictionary<KeyValuePair<IntPtr, uint>, TrayIcon>();
@@ -81,7 +88,7 @@ namespace Win32StandIn
 			NOTIFYICONDATAW nid = (NOTIFYICONDATAW)Marshal.PtrToStructure(data, typeof(NOTIFYICONDATAW));
 			KeyValuePair<IntPtr, uint> key = new KeyValuePair<IntPtr, uint>(nid.hWnd, nid.uID);
 			TrayIcon tray;
-			bool known = icons.TryGetValue(key, out tray);
+			bool known = icons.TryGetValue(key, out tray) && tray.Added;
 
 			switch (message)
 			{
@@ -91,8 +98,12 @@ namespace Win32StandIn
 						Exports.SetError(known ? 0 : Exports.ErrorInvalidWindowHandle);
 						return false;
 					}
-					tray = Create(nid.hWnd, nid.uID);
-					icons.Add(key, tray);
+					if (tray == null)
+					{
+						tray = Create(nid.hWnd, nid.uID);
+						icons.Add(key, tray);
+					}
+					tray.Added = true;
 					Apply(tray, ref nid);
 					if (((nid.uFlags & NIF_STATE) == 0) || ((nid.dwStateMask & nid.dwState & NIS_HIDDEN) == 0))
 						tray.Icon.Visible = true;
@@ -105,9 +116,8 @@ namespace Win32StandIn
 				case NIM_DELETE:
 					if (!known)
 						break;
-					icons.Remove(key);
+					tray.Added = false;
 					tray.Icon.Visible = false;
-					tray.Icon.Dispose();
 					return true;
 				default:
 					Exports.SetError(Exports.ErrorInvalidParameter);
@@ -131,9 +141,9 @@ namespace Win32StandIn
 			tray.Icon.MouseDown += (sender, e) => Callback(tray, (e.Button == MouseButtons.Right) ? WM_RBUTTONDOWN : WM_LBUTTONDOWN);
 			tray.Icon.MouseUp += (sender, e) => Callback(tray, (e.Button == MouseButtons.Right) ? WM_RBUTTONUP : WM_LBUTTONUP);
 			tray.Icon.MouseDoubleClick += (sender, e) => Callback(tray, (e.Button == MouseButtons.Right) ? WM_RBUTTONDBLCLK : WM_LBUTTONDBLCLK);
-			tray.Icon.BalloonTipShown += (sender, e) => Callback(tray, NIN_BALLOONSHOW);
-			tray.Icon.BalloonTipClosed += (sender, e) => Callback(tray, NIN_BALLOONTIMEOUT);
-			tray.Icon.BalloonTipClicked += (sender, e) => Callback(tray, NIN_BALLOONUSERCLICK);
+			tray.Icon.BalloonTipShown += (sender, e) => { tray.Balloon = true; Callback(tray, NIN_BALLOONSHOW); };
+			tray.Icon.BalloonTipClosed += (sender, e) => { if (tray.Balloon) Callback(tray, NIN_BALLOONTIMEOUT); tray.Balloon = false; };
+			tray.Icon.BalloonTipClicked += (sender, e) => { tray.Balloon = false; Callback(tray, NIN_BALLOONUSERCLICK); };
 			return tray;
 		}
 

@@ -22,6 +22,7 @@ namespace Win32StandIn
 		const int TVS_NOSCROLL = 0x2000;
 		const int GW_OWNER = 4;
 		const int GW_CHILD = 5;
+		const int WM_COMMAND = 0x0111;
 
 		const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 		static readonly Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI", true);
@@ -330,7 +331,8 @@ namespace Win32StandIn
 
 		/// <summary>
 		/// Delivers the message to the window's WndProc, after the WH_CALLWNDPROC hooks of the
-		/// thread.
+		/// thread; a WM_COMMAND with a zero lParam that carries a posted menu command runs that
+		/// command instead.
 		/// </summary>
 		internal static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
 		{
@@ -340,6 +342,8 @@ namespace Win32StandIn
 				return IntPtr.Zero;
 			}
 			Hooks.CallWndProc(hWnd, msg, wParam, lParam);
+			if ((msg == WM_COMMAND) && (lParam == IntPtr.Zero) && Menus.RunCommand(wParam.ToInt32() & 0xFFFF))
+				return IntPtr.Zero;
 			return (IntPtr)Invoke(xSendMessage, hWnd, Enum.ToObject(msgType, msg), wParam, lParam);
 		}
 
