@@ -25,7 +25,7 @@ typedef intptr_t P;     /* HWND, HMENU, HICON, HHOOK, WPARAM, LPARAM and pointer
 /* Slots in the order of Exports.Bind; slots 0 and 1 are filled in here. */
 enum {
 	S_SetError, S_ForgetDomain, S_IsWindowVisible, S_IsIconic, S_ShowWindow, S_GetWindowRect, S_GetClientRect,
-	S_MoveWindow, S_GetWindowLong, S_SetWindowLong, S_GetWindow, S_GetTopWindow, S_GetClassName,
+	S_MoveWindow, S_GetWindowLong, S_SetWindowLong, S_GetWindow, S_GetClassName,
 	S_SetForegroundWindow, S_SendMessage, S_PostMessage, S_EnumThreadWindows, S_Shell_NotifyIcon,
 	S_TrackPopupMenuEx, S_GetCursorPos, S_RegisterWindowMessage, S_LoadIcon, S_MessageBox,
 	S_GetCurrentThreadId, S_SetWindowsHookEx, S_CallNextHookEx, S_UnhookWindowsHookEx, S_Count
@@ -200,13 +200,6 @@ P GetWindow(P hwnd, unsigned cmd)
 {
 	P r;
 	FORWARD(r, P (*)(P, unsigned), S_GetWindow, hwnd, cmd);
-	return r;
-}
-
-P GetTopWindow(P hwnd)
-{
-	P r;
-	FORWARD(r, P (*)(P), S_GetTopWindow, hwnd);
 	return r;
 }
 

@@ -20,7 +20,6 @@ namespace Win32StandIn
 		delegate void ErrorProc(uint error);
 		delegate void ForgetProc();
 		delegate bool HwndBoolProc(IntPtr hWnd);
-		delegate IntPtr HwndHwndProc(IntPtr hWnd);
 		delegate bool HwndIntBoolProc(IntPtr hWnd, int value);
 		delegate bool HwndPtrBoolProc(IntPtr hWnd, IntPtr ptr);
 		delegate bool MoveProc(IntPtr hWnd, int x, int y, int width, int height, bool repaint);
@@ -66,7 +65,6 @@ namespace Win32StandIn
 				new GetLongProc(User32.GetWindowLong),
 				new SetLongProc(User32.SetWindowLong),
 				new GetWindowProc(User32.GetWindow),
-				new HwndHwndProc(User32.GetTopWindow),
 				new ClassNameProc(User32.GetClassName),
 				new HwndBoolProc(User32.SetForegroundWindow),
 				new SendProc(User32.SendMessage),

@@ -20,9 +20,7 @@ namespace Win32StandIn
 		const int NIF_MESSAGE = 0x01;
 		const int NIF_ICON = 0x02;
 		const int NIF_TIP = 0x04;
-		const int NIF_STATE = 0x08;
 		const int NIF_INFO = 0x10;
-		const int NIS_HIDDEN = 0x01;
 		const int WM_MOUSEMOVE = 0x0200;
 		const int WM_LBUTTONDOWN = 0x0201;
 		const int WM_LBUTTONUP = 0x0202;
@@ -105,8 +103,7 @@ namespace Win32StandIn
 					}
 					tray.Added = true;
 					Apply(tray, ref nid);
-					if (((nid.uFlags & NIF_STATE) == 0) || ((nid.dwStateMask & nid.dwState & NIS_HIDDEN) == 0))
-						tray.Icon.Visible = true;
+					tray.Icon.Visible = true;
 					return true;
 				case NIM_MODIFY:
 					if (!known)
@@ -161,8 +158,6 @@ namespace Win32StandIn
 				string tip = nid.szTip ?? String.Empty;
 				tray.Icon.Text = (tip.Length > MaxNotifyIconText) ? tip.Substring(0, MaxNotifyIconText) : tip;
 			}
-			if (((nid.uFlags & NIF_STATE) != 0) && ((nid.dwStateMask & NIS_HIDDEN) != 0))
-				tray.Icon.Visible = (nid.dwState & NIS_HIDDEN) == 0;
 			if (((nid.uFlags & NIF_INFO) != 0) && !String.IsNullOrEmpty(nid.szInfo))
 			{
 				ToolTipIcon icon;

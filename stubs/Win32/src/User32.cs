@@ -21,8 +21,8 @@ namespace Win32StandIn
 		const int WS_MINIMIZE = 0x20000000;
 		const int TVS_NOSCROLL = 0x2000;
 		const int GW_OWNER = 4;
-		const int GW_CHILD = 5;
 		const int WM_COMMAND = 0x0111;
+		const int IDI_QUESTION = 32514;
 
 		const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 		static readonly Type xplatUI = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI", true);
@@ -30,7 +30,6 @@ namespace Win32StandIn
 		static readonly MethodInfo xSendMessage = xplatUI.GetMethod("SendMessage", AnyStatic, null, new Type[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
 		static readonly MethodInfo xPostMessage = xplatUI.GetMethod("PostMessage", AnyStatic, null, new Type[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
 		static readonly MethodInfo xIsVisible = xplatUI.GetMethod("IsVisible", AnyStatic, null, new Type[] { typeof(IntPtr) }, null);
-		static readonly MethodInfo xSetVisible = xplatUI.GetMethod("SetVisible", AnyStatic, null, new Type[] { typeof(IntPtr), typeof(bool), typeof(bool) }, null);
 		static readonly Type controlWindow = typeof(Control).GetNestedType("ControlNativeWindow", BindingFlags.NonPublic);
 		static readonly PropertyInfo createParams = typeof(Control).GetProperty("CreateParams", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -39,7 +38,6 @@ namespace Win32StandIn
 		/// </summary>
 		static readonly Dictionary<IntPtr, int[]> styles = new Dictionary<IntPtr, int[]>();
 		static readonly Dictionary<string, int> registeredMessages = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
-		static readonly Dictionary<int, Icon> systemIcons = new Dictionary<int, Icon>();
 
 		#region windows
 
@@ -97,44 +95,16 @@ namespace Win32StandIn
 		}
 
 		/// <summary>
-		/// Returns whether the window was visible before. Every command but SW_HIDE leaves the window
-		/// visible; the minimise, maximise and restore commands set a form's WindowState.
+		/// Returns whether the window was visible before. SW_HIDE (0) hides the window, SW_SHOW
+		/// shows it.
 		/// </summary>
 		internal static bool ShowWindow(IntPtr hWnd, int nCmdShow)
 		{
-			bool wasVisible = IsWindowVisible(hWnd);
-			Control c = ControlOf(hWnd);
+			Control c = ValidControl(hWnd);
 			if (c == null)
-			{
-				if (IsWindow(hWnd))
-					Invoke(xSetVisible, hWnd, nCmdShow != 0, nCmdShow != 0);
-				return wasVisible;
-			}
-
-			Form f = c as Form;
-			switch (nCmdShow)
-			{
-				case 0:     // SW_HIDE
-					c.Visible = false;
-					return wasVisible;
-				case 2:     // SW_SHOWMINIMIZED
-				case 6:     // SW_MINIMIZE
-				case 7:     // SW_SHOWMINNOACTIVE
-				case 11:    // SW_FORCEMINIMIZE
-					if (f != null)
-						f.WindowState = FormWindowState.Minimized;
-					break;
-				case 3:     // SW_MAXIMIZE
-					if (f != null)
-						f.WindowState = FormWindowState.Maximized;
-					break;
-				case 1:     // SW_SHOWNORMAL
-				case 9:     // SW_RESTORE
-					if (f != null)
-						f.WindowState = FormWindowState.Normal;
-					break;
-			}
-			c.Visible = true;
+				return false;
+			bool wasVisible = c.Visible;
+			c.Visible = nCmdShow != 0;
 			return wasVisible;
 		}
 
@@ -239,7 +209,7 @@ namespace Win32StandIn
 		}
 
 		/// <summary>
-		/// GW_OWNER gives a form's owner form; GW_CHILD the top child window.
+		/// GW_OWNER gives a form's owner form.
 		/// </summary>
 		internal static IntPtr GetWindow(IntPtr hWnd, uint uCmd)
 		{
@@ -251,22 +221,8 @@ namespace Win32StandIn
 				Form f = c as Form;
 				return ((f != null) && (f.Owner != null)) ? f.Owner.Handle : IntPtr.Zero;
 			}
-			if (uCmd == GW_CHILD)
-				return GetTopWindow(hWnd);
 			Exports.SetError(Exports.ErrorInvalidParameter);
 			return IntPtr.Zero;
-		}
-
-		/// <summary>
-		/// The first child in the Z order, which Windows Forms keeps first in Controls; for the
-		/// desktop (a zero handle) the active form.
-		/// </summary>
-		internal static IntPtr GetTopWindow(IntPtr hWnd)
-		{
-			if (hWnd == IntPtr.Zero)
-				return (Form.ActiveForm != null) ? Form.ActiveForm.Handle : IntPtr.Zero;
-			Control c = ValidControl(hWnd);
-			return ((c != null) && (c.Controls.Count > 0)) ? c.Controls[0].Handle : IntPtr.Zero;
 		}
 
 		/// <summary>
@@ -397,36 +353,17 @@ namespace Win32StandIn
 		}
 
 		/// <summary>
-		/// Only the system icons (a zero instance with an IDI_ number) are there to load.
+		/// Only the system icon the program loads (a zero instance with IDI_QUESTION) is there to
+		/// load.
 		/// </summary>
 		internal static IntPtr LoadIcon(IntPtr hInstance, IntPtr name)
 		{
-			int id = name.ToInt32();
-			Icon icon;
-			lock (systemIcons)
-			{
-				if (!systemIcons.TryGetValue(id, out icon) && (hInstance == IntPtr.Zero))
-				{
-					switch (id)
-					{
-						case 32512: icon = SystemIcons.Application; break;
-						case 32513: icon = SystemIcons.Hand; break;
-						case 32514: icon = SystemIcons.Question; break;
-						case 32515: icon = SystemIcons.Exclamation; break;
-						case 32516: icon = SystemIcons.Asterisk; break;
-						case 32517: icon = SystemIcons.WinLogo; break;
-						case 32518: icon = SystemIcons.Shield; break;
-					}
-					if (icon != null)
-						systemIcons.Add(id, icon);
-				}
-			}
-			if ((icon == null) || (hInstance != IntPtr.Zero))
+			if ((hInstance != IntPtr.Zero) || (name.ToInt32() != IDI_QUESTION))
 			{
 				Exports.SetError(Exports.ErrorResourceTypeNotFound);
 				return IntPtr.Zero;
 			}
-			return icon.Handle;
+			return SystemIcons.Question.Handle;
 		}
 
 		/// <summary>
