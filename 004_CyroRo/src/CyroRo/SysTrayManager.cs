@@ -78,9 +78,9 @@ namespace CyroRo
     {
       if ( fInReconfigure == false ) {           // never make parallel call
         ReconfigureMainWindow(windowOpen);
-        // Tray icon visibility depends on the state left by ReconfigureMainWindow, so the order of
-        // these two calls matters.
-        ReconfigureSysTray(controlledForm.WindowState != FormWindowState.Minimized);
+        // The tray icon follows the state asked for here, as the window may report its new
+        // state only later.
+        ReconfigureSysTray(windowOpen);
       }
     }
 
@@ -129,10 +129,11 @@ namespace CyroRo
 
     private void controlledForm_Resize(object sender, EventArgs e)
     {
-      // Only non-minimized states are remembered, so reopening never restores to Minimized.
+      // Only non-minimized states are remembered, so reopening never restores to Minimized. A
+      // hidden window has already gone to the tray.
       if ( controlledForm.WindowState != FormWindowState.Minimized ) {
         lastFormState = controlledForm.WindowState;
-      } else {
+      } else if ( controlledForm.Visible ) {
         Reconfigure(false);
       }
     }

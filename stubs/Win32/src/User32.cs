@@ -31,6 +31,10 @@ namespace Win32StandIn
 		static readonly MethodInfo xPostMessage = xplatUI.GetMethod("PostMessage", AnyStatic, null, new Type[] { typeof(IntPtr), msgType, typeof(IntPtr), typeof(IntPtr) }, null);
 		static readonly MethodInfo xIsVisible = xplatUI.GetMethod("IsVisible", AnyStatic, null, new Type[] { typeof(IntPtr) }, null);
 		static readonly Type controlWindow = typeof(Control).GetNestedType("ControlNativeWindow", BindingFlags.NonPublic);
+		static readonly FieldInfo x11Display = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11", true).GetField("DisplayHandle", AnyStatic);
+		static readonly Type hwndType = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd", true);
+		static readonly MethodInfo hwndOf = hwndType.GetMethod("ObjectFromHandle", AnyStatic);
+		static readonly FieldInfo wholeWindow = hwndType.GetField("whole_window", BindingFlags.Instance | BindingFlags.NonPublic);
 		static readonly PropertyInfo createParams = typeof(Control).GetProperty("CreateParams", BindingFlags.Instance | BindingFlags.NonPublic);
 
 		/// <summary>
@@ -105,8 +109,52 @@ namespace Win32StandIn
 				return false;
 			bool wasVisible = c.Visible;
 			c.Visible = nCmdShow != 0;
+			if ((c is Form) && (c.Parent == null) && (wasVisible != c.Visible))
+				WaitForWindowManager(c.Handle, c.Visible);
 			return wasVisible;
 		}
+
+		/// <summary>
+		/// Waits, a second at most, until the window manager has taken up a shown top-level window
+		/// or let go of a hidden one, as ShowWindow on Windows returns once that is done. Without
+		/// the wait, a hide that follows a show reaches the X server before the window manager maps
+		/// the window, which it then maps all the same.
+		/// </summary>
+		static void WaitForWindowManager(IntPtr hWnd, bool shown)
+		{
+			IntPtr display = (IntPtr)x11Display.GetValue(null);
+			if (XGetSelectionOwner(display, XInternAtom(display, "WM_S0", false)) == IntPtr.Zero)
+				return;
+			IntPtr window = (IntPtr)wholeWindow.GetValue(hwndOf.Invoke(null, new object[] { hWnd }));
+			IntPtr wmState = XInternAtom(display, "WM_STATE", false);
+			for (int i = 0; (i < 100) && ((WmState(display, window, wmState) != 0) != shown); i++)
+				System.Threading.Thread.Sleep(10);
+		}
+
+		/// <summary>
+		/// The ICCCM WM_STATE of the window: 0 withdrawn (or none), 1 normal, 3 iconic.
+		/// </summary>
+		static int WmState(IntPtr display, IntPtr window, IntPtr wmState)
+		{
+			IntPtr type, items, after, data;
+			int format;
+			if ((XGetWindowProperty(display, window, wmState, IntPtr.Zero, new IntPtr(1), false, wmState,
+				out type, out format, out items, out after, out data) != 0) || (data == IntPtr.Zero))
+				return 0;
+			int state = (items != IntPtr.Zero) ? Marshal.ReadInt32(data) : 0;
+			XFree(data);
+			return state;
+		}
+
+		[DllImport("libX11")]
+		static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+		[DllImport("libX11")]
+		static extern IntPtr XGetSelectionOwner(IntPtr display, IntPtr selection);
+		[DllImport("libX11")]
+		static extern int XGetWindowProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr offset, IntPtr length,
+			bool delete, IntPtr type, out IntPtr actualType, out int actualFormat, out IntPtr items, out IntPtr bytesAfter, out IntPtr data);
+		[DllImport("libX11")]
+		static extern int XFree(IntPtr data);
 
 		static void WriteRect(IntPtr rect, Rectangle r)
 		{
