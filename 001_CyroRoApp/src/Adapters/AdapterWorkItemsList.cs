@@ -617,8 +617,10 @@ namespace CyroRo.App.Adapters {
         } else
           i++;
       }
-      if (fUpdateList)
+      if (fUpdateList) {
+        EvUpdateTotalDuration();
         PopulateWorkItemList();
+      }
     } // viewWorkItems_TaskFamilyDeleted
 
     void viewWorkItems_ItemUpdated(DvNamedWorkItem namedWorkItem) {
