@@ -127,7 +127,7 @@ namespace CyroRo.App
     abstract class LanguageProcessor : IStringFormatter
       {
       // [3/foo/foos/fooss]
-      static readonly Regex regexPattern = new Regex(@"\[(\d+)/([^x]+)\]", RegexOptions.Compiled);
+      static readonly Regex regexPattern = new Regex(@"\[(\d+)/([^\]]+)\]", RegexOptions.Compiled);
 
       protected abstract int ValueToWordIndex(long value);
 
