@@ -30,6 +30,7 @@ namespace CyroRo {
 			lblDetails.Text = string.Empty;
 			lblDatabaseVersionValue.Text = string.Empty;
 			lblConversion2.Text = string.Empty;
+			SetupControls();
 
 		} // DatabaseConversionForm
 
