@@ -60,6 +60,8 @@ namespace CyroRo.Export
 
             // The list is only created for a details pass, so HandleOneWorkItem collects items
             // only then. Counts are rebuilt from zero in both passes.
+            totalDuration = TimeSpan.Zero;
+            sessionCount = 0;
             if (detailsView)
                 workItems = new List<DtoWorkItem>();
 
