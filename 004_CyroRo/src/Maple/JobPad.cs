@@ -566,7 +566,7 @@ namespace Maple
 				this.WindowState = System.Windows.Forms.FormWindowState.Normal;
 			}
 			// Show or hide.
-			if (!this.Visible || mdiForm.ActiveMdiChild != this)
+			if (!this.Visible || (mbRegularWindow && mdiForm.ActiveMdiChild != this))
 			{
 				// Also taken when the pad is visible but another MDI child is active. In that case
 				// the click brings the pad forward instead of hiding it.
