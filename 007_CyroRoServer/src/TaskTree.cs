@@ -39,7 +39,7 @@ namespace CyroRo.Server
                     t.Path = getPathProc(t.Id);
                     
                     if (callbackProc != null)
-                        callbackProc(taskId, t.Path);
+                        callbackProc(t.Id, t.Path);
                 });
         }
 
