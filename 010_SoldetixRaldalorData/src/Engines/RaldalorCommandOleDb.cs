@@ -92,9 +92,9 @@ namespace Soldetix.Raldalor.Data.Engines
                 throw RaldalorAssert.ParameterIsNull("RaldalorCommandOleDb.SetParamValue", "dbParameter");
             
             dbParameter.Value = paramValue.ValueDatabase;
-            // VarChar sends the value as a non-Unicode string, so characters outside the
-            // provider's code page may not survive the round trip.
-            RaldalorCast.Cast<OleDbParameter>(dbParameter).OleDbType = OleDbType.VarChar;
+            // VarWChar sends the value as a Unicode string, so characters outside the
+            // provider's code page survive the round trip.
+            RaldalorCast.Cast<OleDbParameter>(dbParameter).OleDbType = OleDbType.VarWChar;
             return dbParameter;
         }
 
