@@ -392,9 +392,10 @@ namespace Soldetix.Raldalor.Data
             // The reader is returned open, and the caller must dispose it.
             IDataReader dataReader = dbCommand.ExecuteReader();
             // With true, an empty result throws and the reader is left positioned on the first
-            // row. That reader is not disposed when the exception is thrown.
+            // row. That reader is disposed before the exception is thrown.
             if (navigateToFirstRecord && !dataReader.Read())
             {
+                dataReader.Dispose();
                 throw ExceptionFactory.RaldalorCommand_NoRecordsOnReader();
             }
             return dataReader;
