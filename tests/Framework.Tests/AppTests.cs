@@ -84,7 +84,7 @@ namespace Framework.Tests
 
             Assert.True(args.HasSwitch("safemode"));
             Assert.False(args.HasSwitch("language"));       // only the bare form counts
-            Assert.Equal("pl-pl", args.GetSwitchValue("language"));
+            Assert.Equal("PL-pl", args.GetSwitchValue("language"));
             Assert.Equal(string.Empty, args.GetSwitchValue("out"));
             Assert.Null(args.GetSwitchValue("safemode"));
             Assert.Null(args.GetSwitchValue("missing"));

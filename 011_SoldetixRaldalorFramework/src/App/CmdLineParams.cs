@@ -35,9 +35,9 @@ namespace Soldetix.Raldalor.Framework.App {
 			String switchAdjusted = "/" + switchName.ToLower() + ":";
 			foreach (String arg in commandLine) {
 				if (arg.ToLower().StartsWith(switchAdjusted)) {
-					// The 2 skips the leading slash and the colon. The returned value is
-					// lower-cased, so "/Out:C:\A" with "out" gives "c:\a".
-					return (arg.ToLower().Substring(2 + switchName.Length));
+					// The 2 skips the leading slash and the colon. The returned value keeps
+					// its case, so "/Out:C:\A" with "out" gives "C:\A".
+					return (arg.Substring(2 + switchName.Length));
 				}
 			}
 			// Null means the switch is absent. "/name:" with nothing after it gives an empty
