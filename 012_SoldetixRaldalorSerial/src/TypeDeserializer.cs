@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Soldetix.Raldalor.Types;
 
 namespace Soldetix.Raldalor.Serial
@@ -105,9 +106,8 @@ namespace Soldetix.Raldalor.Serial
             }
 
             if (typeof(IConvertible).IsAssignableFrom(propertyType)) {
-                // Uses the current culture, so for example decimal separators must match the
-                // culture that wrote the text.
-                return Convert.ChangeType(propertyValue.Value, propertyType);
+                // Uses the invariant culture, as TypeSerializer does when it writes the text.
+                return Convert.ChangeType(propertyValue.Value, propertyType, CultureInfo.InvariantCulture);
             }
 
             if (IsRaldalorType(propertyType)) {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Soldetix.Raldalor;
 using Soldetix.Raldalor.Types;
 
@@ -62,10 +63,10 @@ namespace Soldetix.Raldalor.Serial
                 return Serialize(str.ValueNative);
             }
 
-            // Fallback for numbers and other primitives; uses the current culture's formatting.
+            // Fallback for numbers and other primitives; uses invariant culture formatting.
             if (objectValue is IConvertible)
             {
-                return ((IConvertible)objectValue).ToString();
+                return ((IConvertible)objectValue).ToString(CultureInfo.InvariantCulture);
             }
 
             throw ExceptionFactory.NxSerial_UnknownTypeForSerialization(type.FullName);
