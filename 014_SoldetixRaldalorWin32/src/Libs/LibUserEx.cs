@@ -304,6 +304,7 @@ namespace Soldetix.Raldalor.Win32.Libs
 
 			// A zero result with no last error means the menu closed without a selection, and it
 			// is returned as 0.
+			LibKernel.SetLastError(0);
 			int res = LibUser.TrackPopupMenuEx(hMenu, (int)tpmFlags, pt.x, pt.y, hWnd, IntPtr.Zero);
 		
 			if (res == 0)
