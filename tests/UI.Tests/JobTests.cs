@@ -320,6 +320,12 @@ namespace UI.Tests
             ToolStripButton button = Field<ToolStripButton>(Main, "tbbJobPad");
             Call(() => CoreCtx.Settings.WindowJobPadRegular = false);
             Assert.True(Call(() => button.Checked));
+            // The button hides the tool window and shows it again.
+            Call(() => Main.CmdShowTaskController());
+            pad = Call(() => Field<JobPad>(typeof(JobPad), "SelfPtr"));
+            Assert.False(Call(() => pad.Visible || button.Checked));
+            Call(() => Main.CmdShowTaskController());
+            Assert.True(Call(() => pad.Visible && button.Checked));
             Call(() => Main.CloseAllWindows());
             Assert.False(Call(() => button.Checked));
             Call(() => CoreCtx.Settings.WindowJobPadRegular = true);
@@ -365,8 +371,7 @@ namespace UI.Tests
             AddWorkItem(alpha, today.AddDays(-1).AddHours(9), 45, "older");
 
             FrmActivityRec form = OpenWorkItems();
-            ListView list = Field<ListView>(form, "lvActivities");
-            Func<string[]> rows = () => Call(() => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[4].Text).ToArray());
+            Func<string[]> rows = () => Call(() => Field<ListView>(form, "lvActivities").Items.Cast<ListViewItem>().Select(i => i.SubItems[4].Text).ToArray());
             Program.WaitFor(() => rows().Length == 2);
             Assert.Equal(new[] { "meeting", "coding" }, rows());
 
@@ -402,6 +407,19 @@ namespace UI.Tests
             form = Call(() => Field<FrmActivityRec>(typeof(FrmActivityRec), "gSingleton"));
             Assert.Equal("old", Call(() => Field<TextBox>(form, "tbFilterByComment").Text));
             Assert.True(Call(() => Field<CheckBox>(form, "chkSortByName").Checked));
+
+            // Deleting a listed task takes its items off the count and the total.
+            Call(() =>
+            {
+                Field<CheckBox>(form, "chkSingleDayMode").Checked = false;
+                Field<DateTimePicker>(form, "dateTimePickerFrom").Value = today.AddDays(-1);
+                Field<TextBox>(form, "tbFilterByComment").Text = "";
+            });
+            Program.WaitFor(() => rows().Length == 3);
+            Call(() => Assert.Null(CoreCtx.ServerHost.Logic.DeleteTask(beta)));
+            Program.WaitFor(() => rows().Length == 2);
+            Assert.Equal(Call(() => "Work items: 2, total time: " + FormattingCenter.Duration.FormatForWorkItemsStatusBar(TimeSpan.FromMinutes(105))),
+                Call(() => Field<ToolStripStatusLabel>(Main, "statusBarFiller").Text));
         }
 
         [Fact]
