@@ -4,7 +4,7 @@ using System.IO;
 using Soldetix.Raldalor;
 using Soldetix.Raldalor.Data;
 using Soldetix.Raldalor.Types;
-using m1 = CyroRo.Server.V10;
+using m10 = CyroRo.Server.V10;
 using m12 = CyroRo.Server.V12;
 using m15 = CyroRo.Server.V15;
 
@@ -291,7 +291,7 @@ namespace CyroRo.Server
 		{
 			ReportProgress(DatabaseConverterResx.ProgressTaskStructure);
 			
-			m1.DatabaseTier dbTierSourceV10 = m1.DatabaseTier.MakeInstance(sourceDatabase);
+			m10.DatabaseTier dbTierSourceV10 = m10.DatabaseTier.MakeInstance(sourceDatabase);
 			m15.DatabaseLayer dbTierTargetV15 = m15.DatabaseLayer.MakeInstance(targetDatabase);
 			
 			TaskRemapper taskRemapper = new TaskRemapper();
@@ -300,10 +300,10 @@ namespace CyroRo.Server
 			CopyCurrentJob(dbTierSourceV10, dbTierTargetV15, taskRemapper);
 		}
 
-		private void CopyTasks(m1.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
+		private void CopyTasks(m10.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
 		{
-			List<m1.RecordProject> projectList = new List<m1.RecordProject>();
-			List<m1.RecordTask> taskList = new List<m1.RecordTask>();
+			List<m10.RecordProject> projectList = new List<m10.RecordProject>();
+			List<m10.RecordTask> taskList = new List<m10.RecordTask>();
 			
 			dbTierSource.ProjectEnumerate(projectList);
 			dbTierSource.TaskEnumerate(taskList);
@@ -318,7 +318,7 @@ namespace CyroRo.Server
 			
 			foreach(TaskRemapper.TaskLink taskLink in taskRemapper.GetOrderedLinks())
 			{
-				m1.RecordTask recordTaskV10 = taskRemapper.GetRecordV10(taskLink.TaskIdOld);
+				m10.RecordTask recordTaskV10 = taskRemapper.GetRecordV10(taskLink.TaskIdOld);
 				m15.RecordTask recordTaskV15 = new m15.RecordTask();
 				
 				recordTaskV15.TSK_NAME           = taskLink.Name;
@@ -346,13 +346,13 @@ namespace CyroRo.Server
 			}
 		}
 
-		private void CopyWorkItems(m1.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
+		private void CopyWorkItems(m10.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
 		{
 			int workItemCount = dbTierSource.WorkItemCount();
 			
 			ReportProgress(DatabaseConverterResx.ProgressWorkItems, workItemCount);
 			
-			foreach(m1.RecordActivity recordActV10 in dbTierSource.WorkItemEnumerate())
+			foreach(m10.RecordActivity recordActV10 in dbTierSource.WorkItemEnumerate())
 			{
 				m15.RecordWorkItem recordWorkItemV15 = new m15.RecordWorkItem();
 				
@@ -367,11 +367,11 @@ namespace CyroRo.Server
 			}
 		}
 
-		private void CopyCurrentJob(m1.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
+		private void CopyCurrentJob(m10.DatabaseTier dbTierSource, m15.DatabaseLayer dbTierTarget, TaskRemapper taskRemapper)
 		{
 			ReportProgress(DatabaseConverterResx.ProgressJob);
 			
-			m1.RecordCurrent recordCurrentV10 = dbTierSource.JobQuery();
+			m10.RecordCurrent recordCurrentV10 = dbTierSource.JobQuery();
 			
 			// When the source has no running job, nothing is written to the target.
 			if(recordCurrentV10 == null)
@@ -506,14 +506,14 @@ namespace CyroRo.Server
 			
 			foreach(TaskRemapper.TaskLink taskLink in taskRemapper.GetOrderedLinks())
 			{
-				m15.RecordTask recordTaskV12 = taskRemapper.GetRecordV15(taskLink.TaskIdOld);
+				m15.RecordTask recordTaskV15src = taskRemapper.GetRecordV15(taskLink.TaskIdOld);
 				m15.RecordTask recordTaskV15 = new m15.RecordTask();
 				
 				recordTaskV15.TSK_NAME           = taskLink.Name;
 				recordTaskV15.TSK_PARENT_ID      = taskRemapper.GetNewTaskId(taskLink.TaskIdParent);
-				recordTaskV15.TSK_CREATED        = recordTaskV12.TSK_CREATED;
-				recordTaskV15.TSK_DESCRIPTION    = recordTaskV12.TSK_DESCRIPTION;
-				recordTaskV15.TSK_SHORTCUT       = recordTaskV12.TSK_SHORTCUT;
+				recordTaskV15.TSK_CREATED        = recordTaskV15src.TSK_CREATED;
+				recordTaskV15.TSK_DESCRIPTION    = recordTaskV15src.TSK_DESCRIPTION;
+				recordTaskV15.TSK_SHORTCUT       = recordTaskV15src.TSK_SHORTCUT;
 				recordTaskV15.TSK_CONTAINER      = RaldalorBoolean.False;
 				recordTaskV15.TSK_ORDER          = taskOrder++;
 				
@@ -578,7 +578,7 @@ namespace CyroRo.Server
 			private Dictionary<RaldalorInt, TaskLink> links  = new Dictionary<RaldalorInt, TaskLink>();
 			private List<TaskLink>                roots  = new List<TaskLink>();
 
-			private Dictionary<RaldalorInt, m1.RecordTask>  map10 = new Dictionary<RaldalorInt, m1.RecordTask>();
+			private Dictionary<RaldalorInt, m10.RecordTask>  map10 = new Dictionary<RaldalorInt, m10.RecordTask>();
 			private Dictionary<RaldalorInt, m12.RecordTask> map12 = new Dictionary<RaldalorInt, m12.RecordTask>();
 			private Dictionary<RaldalorInt, m15.RecordTask> map15 = new Dictionary<RaldalorInt, m15.RecordTask>();
 
@@ -599,9 +599,9 @@ namespace CyroRo.Server
 				get { return links.Count; }
 			}
 
-			internal void Initialize(List<m1.RecordProject> projectList, List<m1.RecordTask> taskList)
+			internal void Initialize(List<m10.RecordProject> projectList, List<m10.RecordTask> taskList)
 			{
-				foreach(m1.RecordTask recTask in taskList)
+				foreach(m10.RecordTask recTask in taskList)
 				{
 					// Dictionary.Add throws on a duplicate key, so a repeated task id in the
 					// source stops the conversion.
@@ -621,9 +621,9 @@ namespace CyroRo.Server
 
 				foreach(TaskLink linkRoot in roots)
 				{
-					m1.RecordTask rootTask = map10[linkRoot.TaskIdOld];
+					m10.RecordTask rootTask = map10[linkRoot.TaskIdOld];
 
-					m1.RecordProject rootProject = projectList.Find(delegate(m1.RecordProject p)
+					m10.RecordProject rootProject = projectList.Find(delegate(m10.RecordProject p)
                                        { return p.PRJ_ID == rootTask.TSK_PRJ_ID; });
 					
 					if(rootProject == null)
@@ -714,7 +714,7 @@ namespace CyroRo.Server
 				}
 			}
 
-			internal m1.RecordTask GetRecordV10(RaldalorInt taskId)
+			internal m10.RecordTask GetRecordV10(RaldalorInt taskId)
 			{
 				return map10[taskId];
 			}
