@@ -217,9 +217,9 @@ namespace Soldetix.Raldalor.Win32.Libs
 			IntPtr result = LibUser.GetWindow(hWnd, (uint)windowType);
 			if (result == IntPtr.Zero)
 			{
-				int message = Marshal.GetLastWin32Error();
-				if (message != 0)
-					throw ExceptionFactory.Win32_ProcedureCall_Fail("LibUserEx.GetWindow", message);
+				int error = Marshal.GetLastWin32Error();
+				if (error != 0)
+					throw ExceptionFactory.Win32_ProcedureCall_Fail("LibUserEx.GetWindow", error);
 			}
 
 			return result;
@@ -309,9 +309,9 @@ namespace Soldetix.Raldalor.Win32.Libs
 		
 			if (res == 0)
 			{
-				int message = Marshal.GetLastWin32Error();
-				if (message != 0)
-					throw ExceptionFactory.Win32_ProcedureCall_Fail("LibUserEx.TrackPopupMenuEx", message);
+				int error = Marshal.GetLastWin32Error();
+				if (error != 0)
+					throw ExceptionFactory.Win32_ProcedureCall_Fail("LibUserEx.TrackPopupMenuEx", error);
 			}
 
 			return res;
