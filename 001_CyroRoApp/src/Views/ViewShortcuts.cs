@@ -81,12 +81,12 @@ namespace CyroRo.App.Views
             EnableNotifications();
             }
 
-        private int AddTaskToList(RaldalorInt taskId, string pathPath)
+        private int AddTaskToList(RaldalorInt taskId, string taskPath)
             {
             DvComboRecordItem item = new DvComboRecordItem
                 {
                     RecordId = taskId,
-                    DisplayValue = pathPath
+                    DisplayValue = taskPath
                 };
             // Returns the sorted position where the item landed, which becomes the index reported
             // to listeners.
@@ -209,10 +209,10 @@ namespace CyroRo.App.Views
             {
             // If the IsPinned flag changed, the change is really an add or a delete of a shortcut;
             // otherwise only the path can have changed.
-            bool addOrDeleteMeltedInIsPinned = (iOpeTaskChanged.ChangedFields & TaskChangedFields.IsPinned) != 0;
+            bool isPinnedChanged = (iOpeTaskChanged.ChangedFields & TaskChangedFields.IsPinned) != 0;
             if (iOpeTaskChanged.Task.IsPinned.ValueNative)
                 {
-                if (addOrDeleteMeltedInIsPinned)
+                if (isPinnedChanged)
                     OpeAddTask(iOpeTaskChanged.TaskId, iOpeTaskChanged.Task.Path);
                 else
                     OpeChangeTask(iOpeTaskChanged.TaskId, iOpeTaskChanged.Task.Path);
@@ -220,7 +220,7 @@ namespace CyroRo.App.Views
             else
                 {
                 // A task that stays unpinned has no entry, so other field changes are ignored.
-                if (addOrDeleteMeltedInIsPinned)
+                if (isPinnedChanged)
                     OpeDeleteTask(iOpeTaskChanged.TaskId);
                 }
             }
