@@ -49,16 +49,16 @@ namespace CyroRo.App {
     /// Gets the product copyright string.
     /// </summary>
     private string GetProductCopyright() {
-      Assembly arsm = Assembly.GetEntryAssembly();
+      Assembly entryAssembly = Assembly.GetEntryAssembly();
 
-      AssemblyCopyrightAttribute attrib1 =
-        arsm.GetSingleAttribute<AssemblyCopyrightAttribute>(false);
+      AssemblyCopyrightAttribute copyrightAttribute =
+        entryAssembly.GetSingleAttribute<AssemblyCopyrightAttribute>(false);
 
-      AssemblyCompanyAttribute attrib2 =
-        arsm.GetSingleAttribute<AssemblyCompanyAttribute>(false);
+      AssemblyCompanyAttribute companyAttribute =
+        entryAssembly.GetSingleAttribute<AssemblyCompanyAttribute>(false);
 
-      return string.Format("{0}\n{1}", attrib1 != null ? attrib1.Copyright : string.Empty,
-                           attrib2 != null ? attrib2.Company : string.Empty);
+      return string.Format("{0}\n{1}", copyrightAttribute != null ? copyrightAttribute.Copyright : string.Empty,
+                           companyAttribute != null ? companyAttribute.Company : string.Empty);
     }
 
     /// <summary>
