@@ -221,14 +221,14 @@ namespace CyroRo
 			{
 				// A new task or no earlier reminder counts from now; otherwise the interval counts
 				// from the last reminder, so changing settings does not push it back.
-				RaldalorDate base2 = fNewTask || lastEveryMins.IsNull
+				RaldalorDate reminderBase = fNewTask || lastEveryMins.IsNull
 					?
-						(RaldalorDate)DateTime.Now
+						RaldalorDate.Now
 					:
 						lastEveryMins
 					;
 
-				nextEveryMins = base2.ValueNative.AddMinutes(
+				nextEveryMins = reminderBase.ValueNative.AddMinutes(
 					App.CoreCtx.Settings.RemindEveryMinMins);
 			}
 			else
