@@ -156,8 +156,8 @@ namespace CyroRo {
          String tooltip = this.CreateTooltip(forceClosed);
          // The tray tooltip is cut to 127 characters, which matches the fixed-size tip buffer of
          // the Windows notify-icon API.
-         if (tooltip.Length > 127)
-            tooltip = tooltip.Substring(0, 127);
+         if (tooltip.Length > SuperNotifyIcon.MaxTooltipLength)
+            tooltip = tooltip.Substring(0, SuperNotifyIcon.MaxTooltipLength);
          this.trayIcon.Tooltip = tooltip;
 
          this.lastRefresh = Environment.TickCount;
@@ -183,9 +183,8 @@ namespace CyroRo {
          // Whatever room the head and tail leave under the 127-character limit goes to the task
          // name, so the elapsed time is never cut off. A budget of 0 or less is passed on as it
          // stands.
-         Int32 maxLength = 127 - taskHead.Length - taskTail.Length;
-         String taskReplm = this.GetTaskNameMaxLength(adapterSysTray.TaskId, maxLength);
-         return taskHead + taskReplm + taskTail;
+         Int32 maxLength = SuperNotifyIcon.MaxTooltipLength - taskHead.Length - taskTail.Length;
+         return taskHead + this.GetTaskNameMaxLength(adapterSysTray.TaskId, maxLength) + taskTail;
       }
 
       private String GetTaskNameMaxLength(RaldalorInt taskId, Int32 maxName) {
