@@ -457,7 +457,7 @@ namespace Cedar.Components
       if ( String.IsNullOrEmpty(balloonItem.Body) ) {
         throw RaldalorAssert.StringParameterIsNull("SuperNotifyIcon.QueueBaloon", "balloonItem.Body");
       }
-      if ( ( ( int ) balloonItem.IconType & 0x000F ) == 0 ) {
+      if ( ( balloonItem.IconType & NiifFlags.NIIF_ICON_MASK ) == 0 ) {
         throw new ApplicationException("SuperNotifyIcon.QueueBaloon :: Invalid NiifFlag");
       }
 
