@@ -66,8 +66,7 @@ namespace CyroRo.Server
             {
             if (databaseTier == null)
                 throw RaldalorAssert.ParameterIsNull("LogicTier.MakeInstance", "databaseTier");
-            var instance = new LogicTier(databaseTier);
-            return instance;
+            return new LogicTier(databaseTier);
             }
 
 
