@@ -758,8 +758,7 @@ namespace Maple
 
 			// Needs at least one second, a chosen task, and either New mode or an existing work
 			// item id to update.
-			var result = (ts.TotalSeconds >= 1) && (null != this.chosenTask) && (this.chosenWorkItem.IsNotNull || this.workMode == WorkMode.New);
-			return result;
+			return (ts.TotalSeconds >= 1) && (null != this.chosenTask) && (this.chosenWorkItem.IsNotNull || this.workMode == WorkMode.New);
 		}
 
 		private void ManageOkButton()
