@@ -13,8 +13,7 @@ namespace CyroRo.App.Extensions
         /// </summary>
         internal static UInt16 ToSeconds(this PolicyTimeQuantum timeQuantum)
             {
-            PolicyTimeQuantum enumVal = timeQuantum;
-            switch (enumVal)
+            switch (timeQuantum)
                 {
                 case PolicyTimeQuantum.Q1s:
                     return 1;
