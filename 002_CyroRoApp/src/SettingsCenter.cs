@@ -1285,8 +1285,8 @@ namespace CyroRo.App
 			SaveBool(node, wndWorkItems.HonorQuantum, WnHonorQuantum);
 			SaveBool(node, wndWorkItems.SortByName, WnSortByName);
 			SaveBool(node, wndWorkItems.SingleDayMode, WnSingleDayMode);
-			SaveDate(node, (RaldalorDate)wndWorkItems.DateFrom, WnDateFrom);
-			SaveDate(node, (RaldalorDate)wndWorkItems.DateTo, WnDateTo);
+			SaveDate(node, wndWorkItems.DateFrom, WnDateFrom);
+			SaveDate(node, wndWorkItems.DateTo, WnDateTo);
 			SaveString(node, wndWorkItems.FilterComment, WnFilterComment);
 			SaveString(node, wndWorkItems.FilterTaskName, WnFilterTaskName);
 
