@@ -21,9 +21,9 @@ namespace CyroRo.Server.V15
             }
             set
             {
-                if (value.Length > 8)
+                if (value.Length > MaxFieldLength.DatabaseSid)
                     DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars(
-                        "RecordDatabase", "DB_SID", value.Length, 8);
+                        "RecordDatabase", "DB_SID", value.Length, MaxFieldLength.DatabaseSid);
                 sid = value;
             }
         }

@@ -22,9 +22,9 @@ namespace CyroRo.Server.V15
             set
             {
                 // A value of 256 characters throws; exactly 255 is accepted.
-                if(value.Length > 0xff)
+                if(value.Length > MaxFieldLength.JobDescription)
                     DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars(
-                        "RecordJob", "JOB_DESCRIPTION", value.Length, 0xff);
+                        "RecordJob", "JOB_DESCRIPTION", value.Length, MaxFieldLength.JobDescription);
                 jobDescription = value;
             }
         }

@@ -26,9 +26,9 @@ namespace CyroRo.Server.V15
             }
             set
             {
-                if(value.Length > 0x40)
+                if(value.Length > MaxFieldLength.TaskName)
                     DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars(
-                        "RecordTask", "TSK_NAME", value.Length, 0x40);
+                        "RecordTask", "TSK_NAME", value.Length, MaxFieldLength.TaskName);
                 tskName = value;
             }
         }
@@ -41,9 +41,9 @@ namespace CyroRo.Server.V15
             }
             set
             {
-                if(value.Length > 0xff)
+                if(value.Length > MaxFieldLength.TaskDescription)
                     DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars(
-                        "RecordTask", "TSK_DESCRIPTION", value.Length, 0xff);
+                        "RecordTask", "TSK_DESCRIPTION", value.Length, MaxFieldLength.TaskDescription);
                 tskDescription = value;
             }
         }

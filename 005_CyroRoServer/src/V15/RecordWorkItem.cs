@@ -23,9 +23,9 @@ namespace CyroRo.Server.V15
             }
             set
             {
-                if(value.Length > 0xff)
+                if(value.Length > MaxFieldLength.WorkItemDescription)
                     DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars(
-                        "RecordWorkItem", "ACT_DESCRIPTION", value.Length, 0xff);
+                        "RecordWorkItem", "ACT_DESCRIPTION", value.Length, MaxFieldLength.WorkItemDescription);
                 workItemDescription = value;
             }
         }
