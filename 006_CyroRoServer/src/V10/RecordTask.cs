@@ -21,7 +21,7 @@ namespace CyroRo.Server.V10
         public RaldalorString TSK_NAME { 
             get { return tskName;}
             set {
-                if (value.Length > 48) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordTask","TSK_NAME",value.Length, 48);
+                if (value.Length > MaxFieldLength.TaskName) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordTask","TSK_NAME",value.Length, MaxFieldLength.TaskName);
                 tskName = value;
             }
         }
@@ -33,7 +33,7 @@ namespace CyroRo.Server.V10
         public RaldalorString TSK_DESCRIPTION { 
             get { return tskDescription;}
             set {
-                if (value.Length > 255) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordTask","TSK_DESCRIPTION",value.Length,255);
+                if (value.Length > MaxFieldLength.TaskDescription) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordTask","TSK_DESCRIPTION",value.Length, MaxFieldLength.TaskDescription);
                 tskDescription = value;
             }
         }

@@ -17,7 +17,7 @@ namespace CyroRo.Server.V12
         public RaldalorString CURR_DESCRIPTION { 
             get { return currDescription;}
             set {
-                if (value.Length > 255) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordCurrentTask","CURR_DESCRIPTION", value.Length,255);
+                if (value.Length > MaxFieldLength.CurrDescription) DatabaseLayerCore.RaiseExceptionOnStringInitExceedsMaxChars("RecordCurrentTask","CURR_DESCRIPTION", value.Length, MaxFieldLength.CurrDescription);
                 currDescription = value;
             }
         }
