@@ -2,6 +2,7 @@ namespace CyroRo
 {
   using System;
   using CyroRo.App;
+  using CyroRo.Server;
   using System.Windows.Forms;
   using System.Resources;
   
@@ -35,9 +36,9 @@ namespace CyroRo
         errProvider.SetError(textBox, UiValidatorResx.ValEmptyTaskName);
         return false;
       }
-      if (trimmedText.Length > 64) {
+      if (trimmedText.Length > MaxTextFieldLength.TaskName) {
         errProvider.SetError(textBox,
-          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongTaskName, 64));
+          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongTaskName, MaxTextFieldLength.TaskName));
         return false;
       }
       errProvider.SetError(textBox, string.Empty);
@@ -49,9 +50,9 @@ namespace CyroRo
     /// </summary>
     internal static bool ActivityDescription(ErrorProvider errProvider, TextBox textBox) {
       string trimmedText = GetTrimmedText(textBox);
-      if (trimmedText.Length > 255) {
+      if (trimmedText.Length > MaxTextFieldLength.WorkItemDescription) {
         errProvider.SetError(textBox,
-          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongActivityDescription, 255));
+          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongActivityDescription, MaxTextFieldLength.WorkItemDescription));
         return false;
       }
       errProvider.SetError(textBox, string.Empty);
@@ -60,9 +61,9 @@ namespace CyroRo
   
     internal static bool TaskDescription(ErrorProvider errProvider, TextBox textBox) {
       string trimmedText = GetTrimmedText(textBox);
-      if (trimmedText.Length > 255) {
+      if (trimmedText.Length > MaxTextFieldLength.TaskDescription) {
         errProvider.SetError(textBox,
-          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongTaskDescription, 255));
+          FormattingCenter.Str.FormatWithPluralForms(UiValidatorResx.ValLongTaskDescription, MaxTextFieldLength.TaskDescription));
         return false;
       }
       errProvider.SetError(textBox, string.Empty);
@@ -143,7 +144,7 @@ namespace CyroRo
       int value = 0;
       try {
         value = int.Parse(tbControl.Text);
-        valueInRange = value >= 1 && value <= 9;
+        valueInRange = value >= SettingsCenter.MinMaxRecentDatabases && value <= SettingsCenter.MaxMaxRecentDatabases;
       } catch {}
       if (tbControl.Enabled) {
         if (valueInRange) {
@@ -152,11 +153,12 @@ namespace CyroRo
           return true;
         } else {
           errProvider.SetError(lblControl,
-              string.Format(UiValidatorResx.ValMaxRecentDatabases, 1, 9));
+              string.Format(UiValidatorResx.ValMaxRecentDatabases,
+                SettingsCenter.MinMaxRecentDatabases, SettingsCenter.MaxMaxRecentDatabases));
           return false;
         }
       } else {
-        tbControl.Text = valueInRange ? value.ToString() : 4.ToString();
+        tbControl.Text = valueInRange ? value.ToString() : SettingsCenter.DefaultMaxRecentDatabases.ToString();
         errProvider.SetError(lblControl, string.Empty);
         return true;
       }
