@@ -66,7 +66,7 @@ namespace CyroRo.App.Settings
     /// </summary>
     internal void AddInitialize(string path)
       {
-      if(recentList.Count < 9)
+      if(recentList.Count < SettingsCenter.MaxMaxRecentDatabases)
         {
         for(int i = 0; i < recentList.Count; ++i)
           if(FileEx.ComparePaths(path, recentList[i]))
@@ -85,8 +85,8 @@ namespace CyroRo.App.Settings
 
         // After removing any duplicate, the list holds at most 9; drop the oldest so the insert
         // keeps it at 9.
-        if(recentList.Count == 9)
-          recentList.RemoveAt(8);
+        if(recentList.Count == SettingsCenter.MaxMaxRecentDatabases)
+          recentList.RemoveAt(SettingsCenter.MaxMaxRecentDatabases - 1);
 
         recentList.Insert(0, path);
 
