@@ -156,7 +156,7 @@ namespace Soldetix.Raldalor.Win32Ex
 			/// </summary>
 			public bool IsDialog()
 			{
-				return (hWnd != IntPtr.Zero) && (GetWindowClassName() == "#32770");  // every internal dialog is instance of the class "#32770"
+				return (hWnd != IntPtr.Zero) && (GetWindowClassName() == WindowClassNames.DialogBoxClass);  // every internal dialog is instance of the class "#32770"
 			}
 
 			public void SetIcon(SetIconType iconType, IntPtr iconHandle)
