@@ -27,13 +27,13 @@ namespace Soldetix.Raldalor.Serial
             Ctx   = ctx;
             // State is reset again in ProcessRules, so one instance can be run more than once over
             // fresh context.
-            State = 0;
+            State = AutomatStart;
         }
 
         // FUNCTIONS
         internal void ProcessRules()
         {
-            State = 0;
+            State = AutomatStart;
 
             do
             {
@@ -52,7 +52,7 @@ namespace Soldetix.Raldalor.Serial
                 // input until a lookup throws.
                 State = rule.TargetState;
             }
-            while (State != 100);
+            while (State != AutomatEnd);
         }
 
 

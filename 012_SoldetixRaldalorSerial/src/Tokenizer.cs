@@ -80,7 +80,7 @@ namespace Soldetix.Raldalor.Serial
                 context.FinalizeProperty();
             });
 
-            rules.Add(80, 100, (Context context) =>
+            rules.Add(80, AnalysisAutomat.AutomatEnd, (Context context) =>
             {
                 return context.Token.Type == TokenType.Eof;
             },
@@ -92,7 +92,7 @@ namespace Soldetix.Raldalor.Serial
 
             // Property names must be quoted words; a simple word or number cannot start a
             // property.
-            rules.Add(0, 1, (Context context) =>
+            rules.Add(AnalysisAutomat.AutomatStart, 1, (Context context) =>
             {
                 return context.Token.Type == TokenType.WordQuoted;
             },
@@ -102,17 +102,17 @@ namespace Soldetix.Raldalor.Serial
             });
 
 
-            rules.Add(0, 90, (Context context) =>
+            rules.Add(AnalysisAutomat.AutomatStart, 90, (Context context) =>
             {
                 return context.Token.IsNullToken;
             });
 
-            rules.Add(0, 100, (Context context) =>
+            rules.Add(AnalysisAutomat.AutomatStart, AnalysisAutomat.AutomatEnd, (Context context) =>
             {
                 return context.Token.Type == TokenType.Eof;
             });
 
-            rules.Add(90, 100, (Context context) =>
+            rules.Add(90, AnalysisAutomat.AutomatEnd, (Context context) =>
             {
                 return context.Token.Type == TokenType.Eof;
             });
