@@ -6,4 +6,4 @@ using CyroRo.App;
 [assembly: AssemblyVersion(AppVersion.VerOld)]
 [assembly: AssemblyFileVersion(AppVersion.VerOld)]
 [assembly: InternalsVisibleTo("UI.Tests")]
-[assembly: InternalsVisibleTo("UI2.Tests")]
+[assembly: InternalsVisibleTo("Dialogs.Tests")]

@@ -8,13 +8,13 @@ using Soldetix.Raldalor;
 using Soldetix.Raldalor.Types;
 using Xunit;
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// CyroRo > Export: the settings the wizard gathers, ExportDataOp writing the file through
     /// WorkItemsProcessor and the logic tier, and the settings the next wizard restores.
     /// </summary>
-    [Collection("UI2")]
+    [Collection("Dialogs")]
     public sealed class ExportTests
     {
         private readonly AppFixture app;

@@ -5,13 +5,13 @@ using CyroRo.App.Settings;
 using Maple;
 using Xunit;
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// Edit > Settings: SettingsForm.LoadSettings puts the settings into the tabs, SaveSettings
     /// takes them back (combo index to enum value), and OK refuses bad values through UiValidator.
     /// </summary>
-    [Collection("UI2")]
+    [Collection("Dialogs")]
     public sealed class SettingsTests
     {
         public SettingsTests(AppFixture app)

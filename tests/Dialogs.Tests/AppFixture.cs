@@ -11,7 +11,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// The application core as the program starts it (CoreCtx.InitializeS1 and S2), with the
@@ -20,7 +20,7 @@ namespace UI2.Tests
     /// </summary>
     public sealed class AppFixture : IDisposable
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "UI2.Tests." + Guid.NewGuid().ToString("N"));
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "Dialogs.Tests." + Guid.NewGuid().ToString("N"));
 
         public AppFixture()
         {
@@ -92,7 +92,7 @@ namespace UI2.Tests
         }
     }
 
-    [CollectionDefinition("UI2")]
+    [CollectionDefinition("Dialogs")]
     public sealed class AppCollection : ICollectionFixture<AppFixture>
     {
     }

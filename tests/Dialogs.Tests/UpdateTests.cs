@@ -8,7 +8,7 @@ using CyroRo;
 using CyroRo.App;
 using Xunit;
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// Help > Check for updates: NewVersionDialog with NewVersionChecker and NewVersionCheckerLog
@@ -16,7 +16,7 @@ namespace UI2.Tests
     /// (stubs/UpdateServer), which the test starts on a free loopback port and uses as the web
     /// proxy, as the start command does with http_proxy.
     /// </summary>
-    [Collection("UI2")]
+    [Collection("Dialogs")]
     public sealed class UpdateTests : IDisposable
     {
         private readonly string root;

@@ -4,13 +4,13 @@ using System.Threading;
 using CyroRo.App;
 using Xunit;
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// Help > On the web: InternetCenter hands the product site to the browser, here the stand-in
     /// stubs/xdg-open put first on PATH as the start command does, which records the address.
     /// </summary>
-    [Collection("UI2")]
+    [Collection("Dialogs")]
     public sealed class HelpTests
     {
         private readonly AppFixture app;

@@ -5,13 +5,13 @@ using CyroRo;
 using Soldetix.Raldalor.Framework.Components;
 using Xunit;
 
-namespace UI2.Tests
+namespace Dialogs.Tests
 {
     /// <summary>
     /// Edit > Database converter: DatabaseConversionForm converting the chosen source into the
     /// chosen target (the two file dialogs are the user's part).
     /// </summary>
-    [Collection("UI2")]
+    [Collection("Dialogs")]
     public sealed class ConverterTests
     {
         private readonly AppFixture app;
