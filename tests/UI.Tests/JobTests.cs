@@ -281,11 +281,11 @@ namespace UI.Tests
                 (Main.ClientSize.Height - pad.Height) / 2)), Call(() => pad.Location));
 
             // Start another from the pinned combo, with a comment.
-            Call(() =>
-            {
-                ComboBox combo = Field<ComboBox>(pad, "comboTask");
-                combo.SelectedIndex = combo.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains("First"));
-            });
+            ComboBox combo = Call(() => Field<ComboBox>(pad, "comboTask"));
+            Call(() => combo.SelectedIndex = combo.Items.Cast<object>().ToList().FindIndex(i => i.ToString().Contains("First")));
+            // Renamed, the picked task moves in the sorted combo under its new name and stays picked.
+            Call(() => Assert.True(StandardOperations.UpdateTask(first, "Third", "", false, true)));
+            Assert.Equal(new[] { "Second", "Third" }, Call(() => combo.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
             Call(() =>
             {
                 Field<TextBox>(pad, "tbDescriptionNew").Text = "first job";

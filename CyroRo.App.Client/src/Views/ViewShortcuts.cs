@@ -174,8 +174,8 @@ namespace CyroRo.App.Views
             if (oldRecord.DisplayValue == taskPath)
                 return;
 
-            // A new record replaces the old one instead of being modified in place, so the old
-            // record can be passed on unchanged.
+            // A new record replaces the old one instead of being modified in place, and listeners
+            // get the new record.
             DvComboRecordItem record = new DvComboRecordItem
                 { 
                 RecordId = oldRecord.RecordId, 
@@ -186,7 +186,7 @@ namespace CyroRo.App.Views
             // A new path can move the item. UpdateItem reports its new sorted position, and
             // listeners get both the old and the new index.
             shortcutsList.UpdateItem(index, record, out newIndex);
-            OnUpdateShortcut(index, oldRecord, newIndex);
+            OnUpdateShortcut(index, record, newIndex);
             }
         #endregion
 
