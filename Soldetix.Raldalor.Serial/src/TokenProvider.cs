@@ -106,19 +106,21 @@ namespace Soldetix.Raldalor.Serial
             {
                 // Empty string rather than null, so "" becomes an empty quoted value.
                 token = new Token(tokenType, word != null ? word.ToString() : string.Empty);
+                word = null;
             }
             #endregion
 
             #region IContextBase Members
             /// <summary>
-            /// Runs before each token so leading whitespace never starts or ends a word.
+            /// Runs before each step; whitespace is skipped only while no word is open, so it
+            /// separates tokens and stays inside quoted values.
             /// </summary>
             void IContextBase.PrepareForProcessing()
             {
                 token = null;
 
                 // Consume all whitespaces before next significant character
-                while (position < length && Char.IsWhiteSpace(str[position])) {
+                while (word == null && position < length && Char.IsWhiteSpace(str[position])) {
                     position++;
                 }
             }

@@ -38,7 +38,7 @@ namespace Libraries.Tests
                 period = Period.UserDefined, exportComments = true, dayLength = 8,
                 from = new DateTime(2024, 1, 31, 23, 59, 58),
                 taskSelection = new RaldalorInt[] { 12, RaldalorInt.Null, 3 },
-                Title = "Week_report2", notSerialized = 5 };
+                Title = "Week report 2", notSerialized = 5 };
 
             string text = serializer.Serialize(source);
             var target = new Settings();
@@ -51,7 +51,7 @@ namespace Libraries.Tests
             Assert.Equal(8, target.dayLength);
             Assert.Equal(source.from, target.from);
             Assert.Equal(source.taskSelection, target.taskSelection);
-            Assert.Equal("Week_report2", target.Title);
+            Assert.Equal("Week report 2", target.Title);
             Assert.Equal(0, target.notSerialized);
         }
 
