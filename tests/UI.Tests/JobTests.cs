@@ -447,7 +447,10 @@ namespace UI.Tests
             {
                 Field<DateTimePicker>(dlg, "dtStartDate").Value = DateTime.Today;
                 Field<DateTimePicker>(dlg, "dtStartTime").Value = DateTime.Today.AddHours(10);
+                // The end starts at the clock time, so every part of the duration is set.
+                Field<NumericUpDown>(dlg, "tbDurHours").Value = 0;
                 Field<NumericUpDown>(dlg, "tbDurMinutes").Value = 20;
+                Field<NumericUpDown>(dlg, "tbDurSeconds").Value = 0;
                 Field<TextBox>(dlg, "tbDescription").Text = "new one";
                 Assert.True(Field<Button>(dlg, "btnOk").Enabled);
                 Field<Button>(dlg, "btnOk").PerformClick();
